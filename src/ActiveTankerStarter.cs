@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ActiveTankerStarter : MonoBehaviour {
+	public GameObject activeTanker;
+	private bool _start;
+
+	// Use this for initialization
+	void Start () {
+		useGUILayout = false;
+		if(activeTanker){
+			_start=true;
+		}
+	}
+	
+	void OnTriggerEnter(Collider other){
+		if(_start){
+			GameObject tmp=activeTanker;
+			tmp.GetComponent<ActiveTanker>().StarterTanker=true;
+			_start=false;
+		}
+	}
+	
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using GoogleMobileAds;
+using GoogleMobileAds.Api;
+
+public class AdMobBannerIos : AdMobBanner {
+}

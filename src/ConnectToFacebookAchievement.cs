@@ -1,0 +1,5 @@
+public class ConnectToFacebookAchievement : Achievement {
+	public override bool Check() {
+		return GSApp.HasEverLoggedInFb;
+	}
+}

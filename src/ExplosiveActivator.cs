@@ -1,0 +1,19 @@
+/*
+ * Each trigger entry waits sleepTimer seconds, then explodes the target and destroys this
+ * activator.
+ */
+using UnityEngine;
+using System.Collections;
+
+public class ExplosiveActivator : MonoBehaviour 
+{
+	public float sleepTimer = 5;
+	public Explosive target;
+
+	protected IEnumerator OnTriggerEnter( Collider coll ) 
+	{
+		yield return new WaitForSeconds( sleepTimer );
+		target.Explode();
+		Destroy( gameObject );
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GSBonusCoins : MonoBehaviour {
+	
+	public UILabel CoinsLabel;
+	public UISprite CoinsTexture;
+
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class GSMine : MonoBehaviour {
+
+    public Transform explosionSource;
+    public AudioClip[] explosionClips;
+    
+    void Start() {
+        useGUILayout = false;
+    }
+    
+    void OnTriggerEnter( Collider coll ) {
+        Destroy( this.collider );
+
+        var explosion = explosionSource.Clone( );
+        explosion.transform.position = transform.position;
+        SfxQueue.PlayClipAtPoint( explosionClips, transform.position );
+        Destroy( explosion.gameObject, 2 );
+
+        coll.SendMessageUpwards( "Die", SendMessageOptions.DontRequireReceiver );
+        
+        var colliders = Physics.OverlapSphere( transform.position, 8 );
+        foreach ( var coll2 in colliders ) {
+            if ( coll2.attachedRigidbody ) {
+                coll2.attachedRigidbody.AddExplosionForce( 500, transform.position, 8 );
+            }
+        }
+
+        Destroy( gameObject );
+    }
+}

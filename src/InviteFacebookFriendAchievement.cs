@@ -1,0 +1,5 @@
+public class InviteFacebookFriendAchievement : Achievement {
+	public override bool Check() {
+		return GSApp.HasEverInvitedFriend;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PushNotifications : MonoBehaviour
+{
+    public static string DeviceToken = string.Empty;
+}

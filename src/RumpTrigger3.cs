@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class RumpTrigger3 : MonoBehaviour {
+	
+	public Transform _rumpTrans;
+	
+
+	// Use this for initialization
+	void Start () {
+		useGUILayout = false;
+	}
+	
+	void OnTriggerEnter(Collider other){
+		Vector3 point = _rumpTrans.position;
+		point.x-=0.43f;
+		_rumpTrans.position = point;
+	}
+}

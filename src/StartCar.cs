@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class StartCar : MonoBehaviour {
+	
+	public CarActive[] cars;
+	
+	void OnTriggerEnter(Collider other){
+		if(cars.Length > 0 && other.gameObject.layer!=10){
+			foreach(CarActive car in cars){
+				car.Starter=true;
+			} 
+		}
+	}
+}

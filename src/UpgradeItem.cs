@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UpgradeItem : MonoBehaviour {
+	
+    void OnClick() {
+        if (enabled) {
+            UI.instance.ShowBikeCustomization(false);
+        }
+    }
+}

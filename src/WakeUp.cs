@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a group of rigidbodies asleep until something enters the trigger, then turns on their
+/// gravity, wakes them and removes itself.
+/// </summary>
+public class WakeUp : MonoBehaviour
+{
+	public Rigidbody[] rig;
+	
+	protected void Start() 
+	{
+		// With no list given, every Rigidbody under this object is used.
+		if( rig == null || rig.Length == 0 ) rig = GetComponentsInChildren<Rigidbody>();
+		
+		foreach( Rigidbody body in rig ) if( body ) body.Sleep();
+		useGUILayout = false; 
+	}
+	
+	protected void OnTriggerEnter( Collider collider ) 
+	{ 
+		foreach( Rigidbody r in rig ) 
+		{ 
+			if( r )
+			{
+				r.useGravity = true;
+				r.WakeUp(); 
+			}
+		}
+		
+		Destroy( this );
+	}
+}
