@@ -1,6 +1,4 @@
 using UnityEngine;
-using GoogleMobileAds;
-using GoogleMobileAds.Api;
 
 public class AdMobBannerIos : AdMobBanner {
 }

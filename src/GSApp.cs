@@ -9,7 +9,6 @@
  * paint and part names, and the score and coin formulas share the coin multiplier.
  */
 using System;
-using Hero;
 using UnityEngine;
 
 public class GSApp : MonoBehaviour

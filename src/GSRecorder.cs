@@ -185,7 +185,7 @@ public class GSObjectFrame {
     }
 
     public GSObjectFrame( BinaryReader reader ) {
-        position.y = reader.ReadHalf( );
+        position.y = IOUtils.ReadHalf( reader );
         position.z = reader.ReadSingle( );
         rotation.x = reader.ReadOne( );
         rotation.y = reader.ReadOne( );

@@ -102,7 +102,7 @@ public class GSShadow : MonoBehaviour {
 	public void MakeTransparent()
 	{
 		// Low quality uses a plain unlit shader on opaque materials. Others get a transparent shader if enabled
-		if (Quality.Level == Quality.QualityLevel.Low)
+		if (Quality.Level == QualityLevels.Bad)
 		{
 			var dimShader = Shader.Find("Unlit/Texture");
 			var clonedMaterials = new Dictionary<Material, Material>();

@@ -263,7 +263,7 @@ public class Server : MonoBehaviour
 		}
 	}
 	
-	public static void ConfirmNotifications(int[] ids, Action<int> complete)
+	public static void ConfirmNotifications(int[] ids, Action<int> complete = null)
 	{
 		if (ids != null && ids.Length > 0)
 		{

@@ -461,7 +461,7 @@ public class UI : MonoBehaviour
 		this.quest.dontCloseOnAgree = dontCloseOnAgree;
 		this.ShowPanel(this.quest.GetComponent<UIPanel>());
 	}
-	public void Message(string title, string text, Action handler)
+	public void Message(string title, string text, Action handler = null)
 	{
 		this.message.text.text = text;
 		this.message.title.text = title;

@@ -22,7 +22,7 @@ public class UILinkItem : MonoBehaviour
         title.text = info.title;
         image.spriteName = info.spriteName;
         var gaClick = this.gameObject.AddComponent<GAClick>();
-        gaClick.Action = (IsFromFreeShop ? GALocal.Actions.FreeLink : GALocal.Actions.Link);
+        gaClick.Action = (IsFromFreeShop ? GALocal.Actions.GetForFree : GALocal.Actions.GetMoreGames);
         gaClick.Label = info.title;
     }
 

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Diagnostics;
 
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 public class UIProfileSync : MonoBehaviour {
     public static bool InProgress;

@@ -1,0 +1,172 @@
+/*
+ * One level of a package: its scene and coin unlock price come from the ProductInfo asset, while
+ * package and index are set when ProductInfo is loaded. Results live in the player's profile
+ * (GSApp.UserProfile) under the scene name; the best run's ghost, bike and outfit are kept in
+ * PlayerPrefs under the scene name. The opponent of the next race is kept in memory only.
+ */
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LevelInfo
+{
+	public string scene;
+	public int unlockPrice;
+
+	/// <summary>
+	/// No level here is locked by a goal: like an unset GSUnlock field in Unity, this one is not
+	/// initialized, so UI.CheckLevel offers the coin unlock.
+	/// </summary>
+	[NonSerialized]
+	public GSUnlock UnlockCondition = new GSUnlock(new GSUnlockCondition[0], GSConditionOperators.AND) { IsInitialized = false };
+
+	[NonSerialized]
+	public PackageInfo package;
+	[NonSerialized]
+	public int index;
+
+	/// <summary>
+	/// The ghost to race against, or null to race alone; set by the opponent screen.
+	/// </summary>
+	public ScoreInfo OpponentScore { get; set; }
+
+	public string Title
+	{
+		get { return string.Format("{0} {1}", this.package.title, this.index + 1); }
+	}
+
+	/// <summary>
+	/// The package's free levels are always bought; the rest come with the package.
+	/// </summary>
+	public bool IsBought
+	{
+		get { return this.index < this.package.freeLevelsCount || this.package.IsBought; }
+	}
+
+	/// <summary>
+	/// Open to play: up to the one after the package's passed levels, or unlocked on its own
+	/// (any stored record, as LevelInfo.Unlock adds one).
+	/// </summary>
+	public bool CanPlay
+	{
+		get { return this.index <= this.package.PassedLevel || GSApp.UserProfile.FindLevel(this.scene); }
+	}
+
+	/// <summary>
+	/// The profile writes time, points, stars and the clear flag only for a passed level, so
+	/// IsPassed is set first.
+	/// </summary>
+	public bool IsPassed
+	{
+		get { return this.Results.IsPassed; }
+		set
+		{
+			UserProfile.LevelResults results = this.Results;
+			results.IsPassed = value;
+			this.Store(results);
+		}
+	}
+
+	public bool IsClearVictory
+	{
+		get { return this.Results.IsClear; }
+		set
+		{
+			UserProfile.LevelResults results = this.Results;
+			results.IsClear = value;
+			this.Store(results);
+		}
+	}
+
+	public float BestTime
+	{
+		get { return this.Results.Time; }
+		set
+		{
+			UserProfile.LevelResults results = this.Results;
+			results.Time = value;
+			this.Store(results);
+		}
+	}
+
+	public int BestPoints
+	{
+		get { return this.Results.Points; }
+		set
+		{
+			UserProfile.LevelResults results = this.Results;
+			results.Points = value;
+			this.Store(results);
+		}
+	}
+
+	public GSBonusPositions Stars
+	{
+		get { return this.Results.Stars; }
+		set
+		{
+			UserProfile.LevelResults results = this.Results;
+			results.Stars = value;
+			this.Store(results);
+		}
+	}
+
+	/// <summary>
+	/// The best run's ghost (GSRecorder.ConvertToString), raced by "play against yourself".
+	/// </summary>
+	public string Shadow
+	{
+		get { return PlayerPrefs.GetString(this.scene + "Shadow"); }
+		set { PlayerPrefs.SetString(this.scene + "Shadow", value); }
+	}
+
+	public string Bike
+	{
+		get { return PlayerPrefs.GetString(this.scene + "Bike", GSApp.DefaultBike); }
+		set { PlayerPrefs.SetString(this.scene + "Bike", value); }
+	}
+
+	public string Character
+	{
+		get { return PlayerPrefs.GetString(this.scene + "Character", GSApp._defaultCharacterSet); }
+		set { PlayerPrefs.SetString(this.scene + "Character", value); }
+	}
+
+	private UserProfile.LevelResults Results
+	{
+		get { return GSApp.UserProfile.GetLevel(this.scene); }
+	}
+
+	/// <summary>
+	/// A record from GetLevel is either the stored one, edited in place, or a new one to add.
+	/// </summary>
+	private void Store(UserProfile.LevelResults results)
+	{
+		if (GSApp.UserProfile.FindLevel(this.scene))
+		{
+			GSApp.UserProfile.ForceLevelChange();
+		}
+		else
+		{
+			GSApp.UserProfile.AddLevel(results);
+		}
+	}
+
+	public int GetUnlockPrice()
+	{
+		return this.unlockPrice;
+	}
+
+	/// <summary>
+	/// Bought with coins in UI.CheckLevel: the level gets a record, which opens it, and the launch
+	/// of this first level purchase is kept for UIAdvice.
+	/// </summary>
+	public static void Unlock(LevelInfo level)
+	{
+		if (!GSApp.UserProfile.FindLevel(level.scene))
+		{
+			GSApp.UserProfile.AddLevel(GSApp.UserProfile.GetLevel(level.scene));
+		}
+		GSApp.LaunchesCountWhenUserBuyLevel = GSApp.TotalLaunchesSinceUpdate;
+	}
+}

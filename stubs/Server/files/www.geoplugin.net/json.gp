@@ -1,0 +1,1 @@
+{"geoplugin_request":"127.0.0.1","geoplugin_status":200,"geoplugin_city":"","geoplugin_region":"","geoplugin_countryCode":"US","geoplugin_countryName":"United States","geoplugin_continentCode":"NA","geoplugin_continentName":"North America","geoplugin_latitude":"37.751","geoplugin_longitude":"-97.822","geoplugin_timezone":"America\/Chicago","geoplugin_currencyCode":"USD"}
