@@ -192,9 +192,9 @@ public class CountryDetection : MonoBehaviour
 			Debug.Log(www.error);
 		}			
 		if (www.isDone && www.error == null && www.text != null) { // Got result!
-			// Takes the two characters that start 11 characters past the beginning of the
-			// countryCode key text.
-			countryCode = www.text.Substring(www.text.IndexOf("countryCode")+3+8, 2);
+			// Takes the two characters that start 3 characters past the end of the countryCode key
+			// text, after its closing quote, the colon and the opening quote.
+			countryCode = www.text.Substring(www.text.IndexOf("countryCode")+3+11, 2);
 			Debug.Log("CountryCode from IP: "+countryCode);
 			// The value starts 12 characters past the longitude key and ends one character before
 			// the next comma, so a character just before the comma is dropped. For example, text

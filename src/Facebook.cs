@@ -103,6 +103,7 @@ public class Facebook : ISocialGameNetwork, ISocialNetwork
         });
 
         Vellatix.Achievements.CheckAtSocial();
+        OnLoginSuccess();
     }
 
 

@@ -55,8 +55,6 @@ public class GSRideController : MonoBehaviour
 		instance = this;
 		this.useGUILayout = false;
 		this.recorder = this.GetComponent<GSRecorder>();
-		this.startPoint = (GSStartPoint)FindObjectOfType(typeof(GSStartPoint));
-		this.finishPoint = (GSFinishPoint)FindObjectOfType(typeof(GSFinishPoint));
 	}
 
 	protected void OnEnable()
@@ -79,6 +77,8 @@ public class GSRideController : MonoBehaviour
 
 	protected void Start()
 	{
+		this.startPoint = (GSStartPoint)FindObjectOfType(typeof(GSStartPoint));
+		this.finishPoint = (GSFinishPoint)FindObjectOfType(typeof(GSFinishPoint));
 		GSCheckpointData data = checkpointData;
 		if (!restart || data == null || data.level != Application.loadedLevelName)
 		{
@@ -94,8 +94,7 @@ public class GSRideController : MonoBehaviour
 
 		LevelInfo level = UI.CurrentLevel;
 		ScoreInfo opponent = level != null ? level.OpponentScore : null;
-		GSApp.isPlayingAgainstShadow = opponent != null && !string.IsNullOrEmpty(opponent.shadow);
-		if (GSApp.isPlayingAgainstShadow)
+		if (opponent != null && !string.IsNullOrEmpty(opponent.shadow))
 		{
 			GSBike ghost = (GSBike)Instantiate(GSApp.GetBikeSource(opponent.bike), spawn.position, spawn.rotation);
 			this.shadow = ghost.gameObject.AddComponent<GSShadow>();
@@ -144,7 +143,7 @@ public class GSRideController : MonoBehaviour
 	/// </summary>
 	public float[] GetCheckpointPositions()
 	{
-		GSCheckpoint[] checkpoints = (GSCheckpoint[])FindObjectsOfType(typeof(GSCheckpoint));
+		GSCheckpoint[] checkpoints = FindObjectsOfType<GSCheckpoint>();
 		float[] positions = new float[checkpoints.Length];
 		for (int i = 0; i < checkpoints.Length; i++)
 		{

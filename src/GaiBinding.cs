@@ -15,41 +15,51 @@ public class GaiBinding
 	static GaiBinding()
 	{
 		lastPageName = string.Empty;
+		cls_Facade = new AndroidJavaClass("com.example.gai.GaiFacade");
 	}
 	
 	public static void StartSession()
 	{
+		cls_Facade.CallStatic("startSession", TRACKING_ID, TRACKING_ID_100_COINS, FLURRY_ID);
 	}
 	
 	public static void EndSession()
 	{
+		cls_Facade.CallStatic("endSession");
 	}
 	
 	public static void TrackEvent(string catagory, string action, string label, float eventValue)
 	{
+		cls_Facade.CallStatic("trackEvent", catagory, action, label, eventValue);
 	}
 	
 	public static void TrackEvent(string catagory, string action, string label)
 	{
+		cls_Facade.CallStatic("trackEvent", catagory, action, label);
 	}
 
 	public static void TrackPage(string pageName)
 	{
+		cls_Facade.CallStatic("trackPage", pageName);
 	}
 
 	public static void TrackIap(string transactionID, string itemName, float itemPrice, string ProdutCategory)
 	{
+		cls_Facade.CallStatic("trackIap", transactionID, itemName, itemPrice, ProdutCategory);
 	}
 
 	public static void TrackFlurryEvent(string label, float eventValue)
 	{
+		cls_Facade.CallStatic("trackFlurryEvent", label, eventValue);
 	}
 	
 	public static void TrackFlurryEvent(string label)
 	{
+		cls_Facade.CallStatic("trackFlurryEvent", label);
 	}
 	
 	public static void TrackFlurryEvent(string label, string parameter)
 	{
+		cls_Facade.CallStatic("trackFlurryEvent", label, parameter);
 	}
 }

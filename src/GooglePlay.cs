@@ -153,6 +153,7 @@ public class GooglePlay : ISocialGameNetwork {
     {
 		if (_friendsIds != null) {
 			onComplete(_friendsIds);
+			return;
 		}
 
         Action<List<GPGScore>> dGetFriendsId=null;

@@ -790,10 +790,13 @@ public class UI : MonoBehaviour
 	}
 	public void ShowSync()
 	{
+		this.profileSync.back = this.currentPanel;
+		this.ShowPanel(this.profileSync);
 	}
 	public void ShowLevelsScore()
 	{
 		UnityEngine.Debug.Log("!!!!!!!!!!!!!!!!!! ShowLevelsScore");
+		this.levelScores.level = UI.CurrentLevel;
 		UI.instance.ShowPanel(this.levelScores);
 	}
 	public void showNoVideo()

@@ -92,6 +92,7 @@ public class UIBikeCustomize : MonoBehaviour {
 	void OnClose()
 	{
 		selectedPaint = null;
+		selectedBike = null;
 		foreach(UIBikeView view in GetComponentsInChildren<UIBikeView>())
 		{
 			Destroy(view.gameObject);

@@ -29,6 +29,7 @@ public class UIProfileSync : MonoBehaviour {
         ChangeState(Localizator.Get(LocalizatorStrings.InProgress) + "...");
         yield return StartCoroutine(UserProfile.LoadFacebook(Social.UserInfo.Id, Social.UserInfo.AccessToken, delegate {
             StopWatch(true);
+            GSApp.UserProfile.Save();
             ChangeState("Done");
             Messenger<string>.Invoke("BikeChanged", GSApp.Bike);
             Messenger<string>.Invoke("CharacterConfigChanged", GSApp.Character);

@@ -499,8 +499,8 @@ public class UserProfile {
             }
         });
         // A level on both sides is combined: it is cleared or passed if either side is, keeps the
-        // higher points and the lower time, and ORs the stars. Levels found only on the server are
-        // added as the same objects, not copies.
+        // higher points and the lower time above 0 (0 is no time), and ORs the stars. Levels found
+        // only on the server are added as the same objects, not copies.
         up.levels.ForEach(delegate(LevelResults level) {
             if (levels.Find(x => x.SceneName == level.SceneName) == null) {
                 levels.Add(level);
@@ -510,7 +510,7 @@ public class UserProfile {
                 myLevel.IsPassed |= level.IsPassed;
                 myLevel.Points = Mathf.Max(myLevel.Points, level.Points);
                 myLevel.Stars |= level.Stars;
-                myLevel.Time = Mathf.Min(myLevel.Time, level.Time);
+                myLevel.Time = myLevel.Time > 0f && level.Time > 0f ? Mathf.Min(myLevel.Time, level.Time) : Mathf.Max(myLevel.Time, level.Time);
             }
         });
         // A package on both sides keeps the higher PassedLevel.

@@ -53,7 +53,8 @@ static class Program
 			case "release": Send(arg, "OnPress", false); break;
 			case "call":
 				GameObject panel = Scenes.ShownPanel();
-				if (panel) panel.SendMessageUpwards(arg, null, SendMessageOptions.RequireReceiver);
+				if (panel && panel.GetComponents<MonoBehaviour>().Any(m => Messages.Has(m, arg))) panel.SendMessage(arg, null, SendMessageOptions.RequireReceiver);
+				else if (panel) panel.SendMessageUpwards(arg, null, SendMessageOptions.RequireReceiver);
 				else Console.WriteLine("no panel is shown");
 				break;
 			case "enter": Scenes.Enter(arg); break;
@@ -66,6 +67,7 @@ static class Program
 			case "pause": PlayerLoop.SendToAll("OnApplicationPause", arg != "off"); break;
 			case "wait": return float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
 			case "screen": Scenes.Print(); break;
+			case "look": Scenes.Look(arg); break;
 			case "quit": Application.Quit(); break;
 			default: Console.WriteLine("unknown line: " + line); break;
 		}

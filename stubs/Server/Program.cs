@@ -1,7 +1,8 @@
 // Stand-in for the game's remote hosts: the game API (scores, ghosts, users, profiles, notifications,
 // house ads), the social graph, the geo-IP lookup and the remote-config files (both served from
-// files/<host>/<path>), and the time service, which always refuses. The engine stand-in's WWW sends
-// every request here as /<original host>/<path>?<query>; what is posted is kept in memory.
+// files/<host>/<path>, or the text last PUT at that path, as the studio uploads a config), and the
+// time service, which always refuses. The engine stand-in's WWW sends every request here as
+// /<original host>/<path>?<query>; what is posted is kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +37,7 @@ static class Program
 	static readonly string[] profileInts = { "coins", "races", "duels", "duels_won", "playing_time" };
 	static readonly string[] profileTexts = { "bike_current", "items", "items_current", "purchases", "levels", "packages" };
 	static readonly string fileRoot = Path.Combine(AppContext.BaseDirectory, "files");
+	static readonly Dictionary<string, byte[]> uploads = new Dictionary<string, byte[]>(); // path -> text PUT there
 	static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 	static void Main(string[] args)
@@ -53,6 +55,13 @@ static class Program
 	static async Task Handle(HttpContext ctx)
 	{
 		var req = ctx.Request;
+		if (HttpMethods.IsPut(req.Method))
+		{
+			var body = new MemoryStream();
+			await req.Body.CopyToAsync(body);
+			lock (gate) uploads[req.Path.Value] = body.ToArray();
+			return;
+		}
 		var form = req.HasFormContentType ? await req.ReadFormAsync() : null;
 		Func<string, string> arg = k => form != null && form.ContainsKey(k) ? form[k].ToString()
 			: req.Query.ContainsKey(k) ? req.Query[k].ToString() : null;
@@ -276,6 +285,10 @@ static class Program
 
 	static Reply FromFile(string host, string path)
 	{
+		if (uploads.TryGetValue("/" + host + "/" + path, out byte[] uploaded))
+		{
+			return new Reply { Type = "text/plain; charset=utf-8", Body = uploaded };
+		}
 		var full = Path.GetFullPath(Path.Combine(fileRoot, host, path));
 		if (full.StartsWith(fileRoot + Path.DirectorySeparatorChar) && File.Exists(full))
 		{
@@ -291,7 +304,7 @@ static class Program
 
 	static HashSet<string> Set(string csv)
 	{
-		return string.IsNullOrEmpty(csv) ? null : new HashSet<string>(csv.Split(','));
+		return csv == null ? null : new HashSet<string>(csv.Split(',')); // "" (no friends) is the empty set
 	}
 
 	static int Rate(Player p)

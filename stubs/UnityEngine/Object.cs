@@ -70,7 +70,7 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
-				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)));
+				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c) && !c.destroyed));
 			}
 			return found.ToArray();
 		}

@@ -11,7 +11,7 @@ using Xunit;
 
 public sealed class Session
 {
-	static readonly Lazy<string> server = new Lazy<string>(StartServer);
+	readonly Lazy<string> server = new Lazy<string>(StartServer);
 
 	public string Data { get; } = Directory.CreateTempSubdirectory("game-test").FullName;
 	public bool Online { get; set; } = true;
@@ -41,6 +41,9 @@ public sealed class Session
 			return run;
 		}
 	}
+
+	/// <summary>The server stand-in of this session (its own, so sessions share no posted data).</summary>
+	public string Server { get { return server.Value; } }
 
 	/// <summary>A value the game saved in PlayerPrefs, as text.</summary>
 	public string Pref(string key)

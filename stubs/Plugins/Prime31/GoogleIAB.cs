@@ -45,7 +45,10 @@ public static class GoogleIAB
 	public static void purchaseProduct(string sku, string developerPayload)
 	{
 		Debug.Log("GoogleIAB.purchaseProduct " + sku + ": billing unavailable, purchase failed");
-		GoogleIABManager.raisePurchaseFailed("Purchase of " + sku + " failed: no payment is possible here", 3);
+		// The answer comes back from the store's own screen, so at the earliest on the next frame.
+		GameObject store = new GameObject("GoogleIABPurchase");
+		UnityEngine.Object.DontDestroyOnLoad(store);
+		store.AddComponent<GoogleIABAnswer>().answer = () => GoogleIABManager.raisePurchaseFailed("Purchase of " + sku + " failed: no payment is possible here", 3);
 	}
 
 	/// <summary>
@@ -54,6 +57,20 @@ public static class GoogleIAB
 	public static void consumeProduct(string sku)
 	{
 		Debug.Log("GoogleIAB.consumeProduct " + sku + ": failed, the item is not owned");
+	}
+}
+
+/// <summary>
+/// Gives the store's answer to a purchase on the frame after it was asked, then goes.
+/// </summary>
+class GoogleIABAnswer : MonoBehaviour
+{
+	public Action answer;
+
+	void Update()
+	{
+		Destroy(gameObject);
+		answer();
 	}
 }
 
