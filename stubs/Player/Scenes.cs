@@ -406,5 +406,11 @@ static class Scenes
 			Console.WriteLine("  " + label.name + ": " + label.text);
 		var buttons = panel.GetComponentsInChildren<MonoBehaviour>().Where(m => m.gameObject != panel && Messages.Has(m, "OnClick")).Select(m => m.name).Distinct();
 		Console.WriteLine("  buttons: " + string.Join(", ", buttons));
+		var unity = new[] { "Awake", "Start", "Update", "LateUpdate", "FixedUpdate", "OnEnable", "OnDisable", "OnDestroy", "Activate", "OnClose" };
+		var calls = panel.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == game)
+			.SelectMany(m => m.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(m => m.ReturnType == typeof(void) && m.GetParameters().Length == 0 && !m.IsSpecialName && !unity.Contains(m.Name) && !m.Name.StartsWith("On") && !m.Name.Contains("<"))
+			.Select(m => m.Name).Distinct();
+		Console.WriteLine("  calls: " + string.Join(", ", calls));
 	}
 }
