@@ -85,7 +85,7 @@ public class RaceTests
 			"call Restart", "wait 0.3", "call Skip", "wait 0.5", "enter Start", "wait 0.6", "look Shadow", "look progress", "enter Finish", "wait 0.2", "screen",
 			// a random opponent's ghost from the server (here my first run): won, then restarted and lost
 			"call Restart", "wait 0.3", "call Random", "wait 0.5", "enter Start", "enter Finish", "wait 0.2", "screen",
-			"call Restart", "wait 0.5", "enter Start", "wait 1.2", "enter Finish", "wait 0.2", "screen");
+			"call Restart", "wait 0.5", "enter Start", "wait 2.5", "enter Finish", "wait 0.2", "screen");
 		string[] screens = ShopTests.Screens(run);
 		Assert.InRange(float.Parse(Regex.Match(Look(run, "Shadow"), @"Shadow at \(-1\.0, 0\.0, ([\d.]+)\)").Groups[1].Value), 1f, 299f);
 		Assert.Contains("opponent at (", Look(run, "progress"));
