@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public static class PlayerLoop
@@ -164,7 +163,6 @@ namespace UnityEngine
 			foreach (GameObject root in RootObjects().Where(g => !g.keep)) root.DestroyNow();
 			destroys.RemoveAll(d => !d.Key);
 			Application.loadedLevelName = name;
-			Time.LevelLoaded();
 			BuildScene?.Invoke(name);
 			Broadcast("OnLevelWasLoaded", Application.loadedLevel, false);
 			if (op != null) op.isDone = true;

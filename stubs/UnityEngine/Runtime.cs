@@ -12,24 +12,19 @@ namespace UnityEngine
 	public static class Time
 	{
 		static readonly Stopwatch clock = Stopwatch.StartNew();
-		static float levelStart;
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
-		public static float timeSinceLevelLoad { get { return time - levelStart; } }
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			frameCount++;
 		}
-		internal static void LevelLoaded() { levelStart = time; }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -39,12 +34,9 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get { return PlayerLoop.Levels.IndexOf(loadedLevelName); } }
-		public static bool isLoadingLevel { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string persistentDataPath
 		{
 			get
@@ -54,8 +46,6 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string temporaryCachePath { get { return persistentDataPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static NetworkReachability internetReachability
 		{
 			get { return string.IsNullOrEmpty(WWW.StandinServer) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
@@ -94,7 +84,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
@@ -114,17 +103,12 @@ namespace UnityEngine
 		{
 			if (values != null) File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
 		}
-		/// <summary>Forgets what was read, so the next read comes from the file (a new run).</summary>
-		public static void Reload() { values = null; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 	public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
 
@@ -133,15 +117,11 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		public static Touch[] touches { get; set; } = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int index) { return touches[index]; }
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
 		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 
 		/// <summary>The Player presses (true) or releases (false) a key; GetKeyDown/GetKeyUp hold for one frame.</summary>
@@ -169,8 +149,6 @@ namespace UnityEngine
 		public static void Break() { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

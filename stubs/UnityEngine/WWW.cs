@@ -26,7 +26,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return data; } }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public float progress { get { return done ? 1f : 0f; } }
-		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 		public Texture2D texture
 		{
 			get
@@ -82,7 +81,6 @@ namespace UnityEngine
 				using (HttpResponseMessage response = await client.SendAsync(request))
 				{
 					data = await response.Content.ReadAsByteArrayAsync();
-					foreach (var h in response.Headers.Concat(response.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
 					if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
@@ -93,8 +91,6 @@ namespace UnityEngine
 			done = true;
 		}
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 		public void Dispose() { }
 	}
 
@@ -116,12 +112,10 @@ namespace UnityEngine
 		volatile bool done;
 		public bool isDone { get { return done; } }
 		public int time { get; private set; } = -1;
-		public string ip { get; private set; }
 
 		/// <summary>Pings the machine that STANDIN_SERVER names, whatever address is given; offline it never answers.</summary>
 		public Ping(string address)
 		{
-			ip = address;
 			string server = WWW.StandinServer;
 			if (string.IsNullOrEmpty(server)) return;
 			Task.Run(async () =>
