@@ -59,56 +59,31 @@ public class LevelInfo
 	public bool IsPassed
 	{
 		get { return this.Results.IsPassed; }
-		set
-		{
-			UserProfile.LevelResults results = this.Results;
-			results.IsPassed = value;
-			this.Store(results);
-		}
+		set { this.Store(results => results.IsPassed = value); }
 	}
 
 	public bool IsClearVictory
 	{
 		get { return this.Results.IsClear; }
-		set
-		{
-			UserProfile.LevelResults results = this.Results;
-			results.IsClear = value;
-			this.Store(results);
-		}
+		set { this.Store(results => results.IsClear = value); }
 	}
 
 	public float BestTime
 	{
 		get { return this.Results.Time; }
-		set
-		{
-			UserProfile.LevelResults results = this.Results;
-			results.Time = value;
-			this.Store(results);
-		}
+		set { this.Store(results => results.Time = value); }
 	}
 
 	public int BestPoints
 	{
 		get { return this.Results.Points; }
-		set
-		{
-			UserProfile.LevelResults results = this.Results;
-			results.Points = value;
-			this.Store(results);
-		}
+		set { this.Store(results => results.Points = value); }
 	}
 
 	public GSBonusPositions Stars
 	{
 		get { return this.Results.Stars; }
-		set
-		{
-			UserProfile.LevelResults results = this.Results;
-			results.Stars = value;
-			this.Store(results);
-		}
+		set { this.Store(results => results.Stars = value); }
 	}
 
 	/// <summary>
@@ -138,10 +113,13 @@ public class LevelInfo
 	}
 
 	/// <summary>
-	/// A record from GetLevel is either the stored one, edited in place, or a new one to add.
+	/// Edits the level's record: a record from GetLevel is either the stored one, edited in place,
+	/// or a new one to add.
 	/// </summary>
-	private void Store(UserProfile.LevelResults results)
+	private void Store(System.Action<UserProfile.LevelResults> edit)
 	{
+		UserProfile.LevelResults results = this.Results;
+		edit(results);
 		if (GSApp.UserProfile.FindLevel(this.scene))
 		{
 			GSApp.UserProfile.ForceLevelChange();
