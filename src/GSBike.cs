@@ -63,7 +63,11 @@ public class GSBike : MonoBehaviour
 
 	private void Start()
 	{
-		this.rider.gameObject.AddComponent<GSCharacter>().Config = GSApp.Character;
+		// A ghost's rider is already dressed as the opponent by the race controller.
+		if (!this.rider.GetComponent<GSCharacter>())
+		{
+			this.rider.gameObject.AddComponent<GSCharacter>().Config = GSApp.Character;
+		}
 	}
 
 	/// <summary>

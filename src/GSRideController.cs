@@ -1,8 +1,8 @@
 /*
  * The race controller of a level scene. It spawns the chosen bike, painted and with the rider's
  * outfit, at the start point (or at the last checkpoint when the level is restarted from it), hands
- * the bike the rider's controls every physics step, times the run from the start gate to the
- * finish, counts stars and coins, records the ghost and replays the opponent's. At the finish it
+ * the bike the rider's controls every physics step from there, times the run from the start gate
+ * to the finish, counts stars and coins, records the ghost and replays the opponent's. At the finish it
  * scores the run, pays the coins and keeps the level's results in the profile.
  */
 using UnityEngine;
@@ -97,6 +97,8 @@ public class GSRideController : MonoBehaviour
 		if (opponent != null && !string.IsNullOrEmpty(opponent.shadow))
 		{
 			GSBike ghost = (GSBike)Instantiate(GSApp.GetBikeSource(opponent.bike), spawn.position, spawn.rotation);
+			ghost.Painter.Paint(GSApp.GetPaintSource(opponent.bike));
+			ghost.rider.gameObject.AddComponent<GSCharacter>().Config = opponent.character;
 			this.shadow = ghost.gameObject.AddComponent<GSShadow>();
 			this.shadow.MakeTransparent();
 		}
@@ -118,9 +120,12 @@ public class GSRideController : MonoBehaviour
 
 	protected void FixedUpdate()
 	{
-		if (this.started && !this.IsFinished && !this.crashed)
+		if (!this.IsFinished && !this.crashed)
 		{
-			this.distanceTime += Time.deltaTime;
+			if (this.started)
+			{
+				this.distanceTime += Time.deltaTime;
+			}
 			if (this.input != null)
 			{
 				this.bike.Ride(this.input);
@@ -178,10 +183,11 @@ public class GSRideController : MonoBehaviour
 			return;
 		}
 		GSApp.TotalRaces++;
-		if (GSApp.isPlayingAgainstShadow)
+		if (GSApp.isPlayingAgainstShadow && UI.CurrentLevel.OpponentScore != null)
 		{
 			GSApp.Duels++;
 		}
+		GALocal.LevelStartInfoCommit(UI.CurrentLevel.Title);
 		this.Go();
 	}
 
@@ -248,7 +254,7 @@ public class GSRideController : MonoBehaviour
 		level.package.PassedLevel = Mathf.Max(level.package.PassedLevel, level.index + 1);
 
 		Vellatix.Achievements.CheckAtLevelEnd();
-		if (GSApp.isPlayingAgainstShadow)
+		if (GSApp.isPlayingAgainstShadow && level.OpponentScore != null)
 		{
 			if (level.OpponentScore.time > this.distanceTime)
 			{

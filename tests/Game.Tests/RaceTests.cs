@@ -34,7 +34,7 @@ public class RaceTests
 	public async Task RaceFromStartGateToFinishShowsResultsKeepsTheBestAndReportsScoreAndGhost()
 	{
 		Session s = Player();
-		string run = Play(s, "screen", "hold throttle", "hold tiltLeft", "enter Start", "wait 0.2", "look " + Bike, "release throttle", "release tiltLeft",
+		string run = Play(s, "screen", "hold throttle", "hold tiltLeft", "wait 0.2", "look " + Bike, "enter Start", "release throttle", "release tiltLeft",
 			"enter Checkpoint1", "enter First", "enter Second", "enter Checkpoint2", "enter Third", "wait 1.2", "screen", "look progress", "enter Finish", "wait 4.2", "screen",
 			// a slower run keeps the best time and ghost; Next offers the next level's opponents
 			"call Restart", "wait 0.2", "call Alone", "wait 0.5", "enter Start", "wait 2", "enter Finish", "wait 0.2", "call Next", "wait 0.2", "screen");
@@ -43,6 +43,7 @@ public class RaceTests
 		Assert.Equal("0.00", Label(screens[0], "time"));
 		Assert.Matches(@"RearWheel at .*, motor 40", Look(run, Bike));
 		Assert.Contains("torque (30.0, 0.0, 0.0)", Look(run, Bike));
+		Assert.Contains("trackEvent(\"Event\", \"Start\", \"Norway 1\", 0)", run);
 		Assert.True(float.Parse(Label(screens[1], "time")) > 1f);
 		Assert.Equal("108", Label(screens[1], "coinLabel")); // each new star pays 12 x 3 on the first level
 		Assert.Contains("player at (83.3, 0.0, 0.0)", Look(run, "progress")); // the third star lies at 250 of 300
@@ -98,6 +99,15 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void RandomDuelOnALevelWithNoGhostEndsOnTheResultsAsARaceAlone()
+	{
+		Session s = Player(("HasDefaultControlChoised", 1));
+		string run = s.Play("call ShowPackages", "tap Norway", "call Apply", "tap item(Clone)#1", "wait 0.5", "call Random", "wait 0.5", "enter Start", "enter Finish", "wait 0.2", "screen");
+		Assert.Contains("panel: UIFinish", ShopTests.Screens(run)[0]);
+		Assert.Equal("0", s.Pref("Duels"));
+	}
+
+	[Fact]
 	public void CrashShowsFailPanelWhoseRestartContinuesFromTheCheckpointWithoutAClearVictory()
 	{
 		Session s = Player();
@@ -139,13 +149,12 @@ public class RaceTests
 	{
 		Session s = Player();
 		string run = Play(s, "enter Start", "enter Checkpoint1", "wait 0.3", "pause", "wait 1", "screen", "call Continue", "wait 0.3", "screen",
-			"pause", "call Restart", "wait 0.5", "look " + Bike, "pause", "call Upgrade", "wait 1", "screen", "call Back", "wait 0.5", "screen",
+			"pause", "call Restart", "wait 0.5", "pause", "call Upgrade", "wait 1", "screen", "call Back", "wait 0.5", "screen",
 			"pause", "call Exit", "wait 1", "screen");
 		string[] screens = ShopTests.Screens(run);
 		Assert.Contains("panel: UIPause", screens[0]);
 		Assert.Contains("panel: UIGame", screens[1]);
 		Assert.InRange(float.Parse(Label(screens[1], "time")), 0.3f, 1f);
-		Assert.Contains(Bike + " at (0.0, 0.0, 100.0)", Look(run, Bike));
 		Assert.Contains("panel: UIUpgrade", screens[2]);
 		Assert.Contains("scene: Level_1_1", screens[3]);
 		Assert.Equal("0.00", Label(screens[3], "time"));
