@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: the scene's objects, Awake/OnEnable/Start, the frame
-// (FixedUpdate, Update, coroutines, LateUpdate, OnGUI, destroys), Invoke, scene loading and quit.
-// The Player (stubs/Player) drives it with Frame() and fills BuildScene.
+// (FixedUpdate at fixed steps, Update, coroutines, LateUpdate, OnGUI, destroys), Invoke, scene
+// loading and quit. The Player (stubs/Player) drives it with Frame() and fills BuildScene.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -123,8 +123,12 @@ namespace UnityEngine
 				b.started = true;
 				Messages.Call(b, "Start");
 			}
-			Broadcast("FixedUpdate");
-			Resume(Phase.Fixed);
+			// FixedUpdate runs once per fixedDeltaTime of game time: several times in a long frame, none in a short one.
+			while (Time.NextFixedStep())
+			{
+				Broadcast("FixedUpdate");
+				Resume(Phase.Fixed);
+			}
 			Broadcast("Update");
 			foreach (Invocation inv in invokes.ToList())
 			{

@@ -12,8 +12,11 @@ namespace UnityEngine
 	public static class Time
 	{
 		static readonly Stopwatch clock = Stopwatch.StartNew();
+		static float frameTime, fixedTime;
+		static bool inFixedStep;
 		public static float time { get; private set; }
-		public static float deltaTime { get; private set; }
+		// Read inside FixedUpdate, the fixed step, as in Unity.
+		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
@@ -21,9 +24,17 @@ namespace UnityEngine
 
 		internal static void Advance(float dt)
 		{
-			deltaTime = dt * timeScale;
-			time += deltaTime;
+			frameTime = dt * timeScale;
+			time += frameTime;
 			frameCount++;
+		}
+
+		/// <summary>Starts the next fixed step if game time has reached it; false (out of fixed steps) once it has not.</summary>
+		internal static bool NextFixedStep()
+		{
+			inFixedStep = fixedTime + fixedDeltaTime <= time;
+			if (inFixedStep) fixedTime += fixedDeltaTime;
+			return inFixedStep;
 		}
 	}
 
