@@ -1,9 +1,10 @@
 // Stand-in for Unity's WWW, WWWForm and Ping: real HTTP in the background (HttpClient). Every
 // request goes to the machine that STANDIN_SERVER names, the original host kept as the first path
-// segment; with STANDIN_SERVER unset, requests fail as offline.
+// segment; with STANDIN_SERVER unset, requests fail as offline. A file:// address is read from disk.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -46,6 +47,19 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
+			if (url.StartsWith("file://"))
+			{
+				try
+				{
+					data = File.ReadAllBytes(new Uri(url).LocalPath);
+				}
+				catch (Exception e)
+				{
+					error = e.Message;
+				}
+				done = true;
+				return;
+			}
 			string target = Redirect(url);
 			if (target == null)
 			{
