@@ -17,17 +17,29 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void PlayGamesSignsInTakesTheScoreAndListsAchievements()
+	public void PlayGamesKeepsScoresAndAchievementsAndPaysAnAcceptedQuest()
 	{
 		var s = new Session();
 		File.WriteAllText(Path.Combine(s.Data, "PlayerPrefs.json"), "{\"PRIVACY_OK\":1}");
-		string run = s.Play("call Play", "call ChoiceButtons", "wait 1.5", "enter Start", "wait 0.5", "enter Finish", "wait 1",
-			"call Shop", "wait 1.5", "call Back", "call ShowLeaderBoard", "call PlayServiceAchievements", "call ShowQuests");
-		Assert.Contains("signed in as LocalPlayer", run);
+		string run = s.Play("wait 1", "call ShowQuests", "screen", "call Ok", "call Play", "call ChoiceButtons", "wait 1.5",
+			"enter Start", "enter First", "enter Second", "enter Third", "wait 0.5", "enter Finish", "wait 5");
 		Assert.Equal("1", s.Pref("HasEverLoggedInGameNetwork"));
+		Assert.Contains("title: Quest accepted\n  text: You have accepted the quest \"Star collector\" Good luck!", ShopTests.Screens(run)[0]);
+		Assert.Contains("achievement unlocked achievement_complete_level", run);
+
+		run = s.Play("wait 1", "screen", "call ShowQuests", "screen", "call Ok", "screen", "call ShowLeaderBoard", "call PlayServiceAchievements",
+			"call ShowPackages", "tap Norway", "call Apply", "tap item(Clone)#1", "wait 0.5", "call Skip", "wait 2", "enter Start", "wait 0.5", "enter Finish", "wait 1");
+		string[] screens = ShopTests.Screens(run);
+		Assert.Contains("title: Quest complete!", screens[1]);
+		Assert.Equal(Moneys(screens[0]) + 300, Moneys(screens[2]));
 		Assert.Matches("leaderboard YOUR_LEADERBOARD_ID: LocalPlayer [1-9]", run);
 		Assert.Matches("achievements unlocked: .*achievement_complete_level.*achievement_reach_top_100", run);
-		Assert.Contains("quest list", run);
+		Assert.DoesNotContain("achievement unlocked achievement_complete_level", run);
+	}
+
+	static int Moneys(string screen)
+	{
+		return int.Parse(Regex.Match(screen, @"moneys: (\d+)").Groups[1].Value);
 	}
 
 	[Fact]

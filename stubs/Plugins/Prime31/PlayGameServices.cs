@@ -1,6 +1,12 @@
-// Stand-in for Prime31's Play Game Services plug-in: one local player signs in; scores, achievements and events are kept in memory.
+// Stand-in for Prime31's Play Game Services plug-in: one local player signs in; best scores, unlocked achievements,
+// event counts and quest progress are kept in PlayGames.json in the data folder, as Google's servers keep them. The
+// quests are the ones in PlayGamesQuests.json beside this file; showQuestList plays the player's part in Google's quest
+// screen: it claims a completed quest's reward, or else accepts an open quest.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 namespace Prime31
@@ -78,6 +84,50 @@ namespace Prime31
 				loadScoresSucceededEvent(scores);
 			}
 		}
+
+		internal static void raiseQuestAccepted(GPGQuest quest)
+		{
+			if (questListLauncherAcceptedQuestEvent != null)
+			{
+				questListLauncherAcceptedQuestEvent(quest);
+			}
+		}
+
+		internal static void raiseQuestCompleted(GPGQuest quest)
+		{
+			if (questCompletedEvent != null)
+			{
+				questCompletedEvent(quest);
+			}
+		}
+
+		internal static void raiseQuestClaimed(GPGQuestMilestone milestone)
+		{
+			if (questClaimedRewardsForQuestMilestoneEvent != null)
+			{
+				questClaimedRewardsForQuestMilestoneEvent(milestone);
+			}
+		}
+	}
+
+	// A quest as the game's console defines it: the event that counts towards its one milestone, the target, the reward.
+	class QuestDefinition
+	{
+		public string name { get; set; }
+		public string eventId { get; set; }
+		public long target { get; set; }
+		public string reward { get; set; }
+	}
+
+	// What Google's servers keep for the player.
+	class PlayerState
+	{
+		public Dictionary<string, long> bestScores { get; set; } = new Dictionary<string, long>();
+		public List<string> unlocked { get; set; } = new List<string>();
+		public Dictionary<string, long> eventCounts { get; set; } = new Dictionary<string, long>();
+		// The accepted quests, by name: the count of their event since they were accepted.
+		public Dictionary<string, long> questCounts { get; set; } = new Dictionary<string, long>();
+		public List<string> claimedQuests { get; set; } = new List<string>();
 	}
 
 	public static class PlayGameServices
@@ -85,9 +135,24 @@ namespace Prime31
 		const string playerId = "LocalPlayer";
 
 		static bool signedIn;
-		static readonly Dictionary<string, long> bestScores = new Dictionary<string, long>();
-		static readonly List<string> unlocked = new List<string>();
-		static readonly Dictionary<string, long> eventCounts = new Dictionary<string, long>();
+		static readonly List<QuestDefinition> quests = JsonSerializer.Deserialize<List<QuestDefinition>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PlayGamesQuests.json")));
+		static readonly string stateFile = Path.Combine(Application.persistentDataPath, "PlayGames.json");
+		static readonly PlayerState state = File.Exists(stateFile) ? JsonSerializer.Deserialize<PlayerState>(File.ReadAllText(stateFile)) : new PlayerState();
+		static readonly Dictionary<string, long> bestScores = state.bestScores;
+		static readonly List<string> unlocked = state.unlocked;
+		static readonly Dictionary<string, long> eventCounts = state.eventCounts;
+
+		static void Keep()
+		{
+			File.WriteAllText(stateFile, JsonSerializer.Serialize(state));
+		}
+
+		static GPGQuest Quest(QuestDefinition quest)
+		{
+			long count;
+			state.questCounts.TryGetValue(quest.name, out count);
+			return new GPGQuest { name = quest.name, currentMilestone = new GPGQuestMilestone { rewardData = quest.reward, currentCount = Math.Min(count, quest.target), targetCount = quest.target } };
+		}
 
 		public static void init(string clientId, bool requestAppStateScope, bool fetchMetadataAfterAuthentication, bool pauseUnityWhileShowingFullScreenViews)
 		{
@@ -128,7 +193,28 @@ namespace Prime31
 
 		public static void showQuestList()
 		{
-			Debug.Log("PlayGameServices: quest list: no quests");
+			if (!signedIn)
+			{
+				Debug.Log("PlayGameServices.showQuestList: not signed in");
+				return;
+			}
+			QuestDefinition completed = quests.FirstOrDefault(q => !state.claimedQuests.Contains(q.name) && state.questCounts.GetValueOrDefault(q.name) >= q.target);
+			if (completed != null)
+			{
+				state.claimedQuests.Add(completed.name);
+				Keep();
+				GPGManager.raiseQuestClaimed(Quest(completed).currentMilestone);
+				return;
+			}
+			QuestDefinition open = quests.FirstOrDefault(q => !state.questCounts.ContainsKey(q.name));
+			if (open == null)
+			{
+				Debug.Log("PlayGameServices: quest list: no open quest");
+				return;
+			}
+			state.questCounts[open.name] = 0;
+			Keep();
+			GPGManager.raiseQuestAccepted(Quest(open));
 		}
 
 		/// <summary>
@@ -145,6 +231,7 @@ namespace Prime31
 			if (!bestScores.TryGetValue(leaderboardId, out best) || score > best)
 			{
 				bestScores[leaderboardId] = score;
+				Keep();
 			}
 		}
 
@@ -169,6 +256,7 @@ namespace Prime31
 			if (!unlocked.Contains(achievementId))
 			{
 				unlocked.Add(achievementId);
+				Keep();
 				if (showsCompletionNotification)
 				{
 					Debug.Log("PlayGameServices: achievement unlocked " + achievementId);
@@ -199,6 +287,17 @@ namespace Prime31
 			long count;
 			eventCounts.TryGetValue(eventId, out count);
 			eventCounts[eventId] = count + steps;
+			// The event advances the milestone of each accepted quest it counts for, up to its target.
+			List<QuestDefinition> advanced = quests.Where(q => q.eventId == eventId && state.questCounts.ContainsKey(q.name) && state.questCounts[q.name] < q.target).ToList();
+			foreach (QuestDefinition quest in advanced)
+			{
+				state.questCounts[quest.name] += steps;
+			}
+			Keep();
+			foreach (QuestDefinition quest in advanced.Where(q => state.questCounts[q.name] >= q.target))
+			{
+				GPGManager.raiseQuestCompleted(Quest(quest));
+			}
 		}
 
 		public static void loadAllEvents()
