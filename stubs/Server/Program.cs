@@ -94,8 +94,8 @@ static class Program
 			}
 			case "scores/random_shadow":
 			{
-				var board = Board(arg("level_id"), null).Where(s => s.UserId != arg("user_id")).ToList();
-				return Json(new { result = board.Count == 0 ? null : ScoreJson(board[Random.Shared.Next(board.Count)], true) });
+				var ghosts = scores.Where(s => s.Level == arg("level_id") && s.Shadow != "").ToList();
+				return Json(new { result = ghosts.Count == 0 ? null : ScoreJson(ghosts[Random.Shared.Next(ghosts.Count)], true) });
 			}
 			case "scores/level":
 			case "scores/level_fb":
@@ -124,7 +124,6 @@ static class Program
 			case "ads/ids": return Json(new { result = houseAds.Select(id => new { id }) });
 			case "users/profile_get": return GetProfile(arg("user_id"), arg("access_token"));
 			case "users/profile_set":
-			case "users/profile_update_purchases":
 			{
 				string user;
 				if (!profileTokens.TryGetValue(arg("access_token") ?? "", out user))
@@ -132,10 +131,6 @@ static class Program
 					return Json(new { status = false, error = new { msg = "unknown access token" } });
 				}
 				var p = profiles[user];
-				if (seg[1] == "profile_update_purchases")
-				{
-					return Json(new { status = true, data = new { purchases = p.GetValueOrDefault("purchases") ?? "" } });
-				}
 				foreach (var k in profileInts.Concat(profileTexts).Where(k => arg(k) != null))
 				{
 					p[k] = arg(k);
