@@ -29,20 +29,19 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled }
+	public enum Type { Simple, Tiled }
 
 	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName = "";
-	[SerializeField] Type mType = Type.Simple;
 
 	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
-	public virtual Type type { get { return mType; } set { mType = value; } }
+	// Read by nothing; the game's UITiledSprite overrides it.
+	public virtual Type type { get { return Type.Simple; } }
 }
 
 public class UISlicedSprite : UISprite
 {
-	public override Type type { get { return Type.Sliced; } }
 }
 
 public class UITexture : UIWidget
