@@ -593,7 +593,7 @@ public class Server : MonoBehaviour
 		var folder = getTexturesPath();
 		
 		Directory.CreateDirectory( folder );
-		var filename = url.GetHashCode().ToString() + ".png";
+		var filename = BitConverter.ToInt32( MD5.Create().ComputeHash( Encoding.UTF8.GetBytes( url ) ), 0 ).ToString() + ".png"; // the same name in every launch, as Mono's string hash gives
 		var imagePath = Path.Combine( folder, filename );
 		return imagePath;
 	}
