@@ -15,13 +15,13 @@ static class Scenes
 	static readonly Assembly game = typeof(UI).Assembly;
 	static readonly Type[] art = { typeof(Texture), typeof(Material), typeof(AudioClip), typeof(Shader), typeof(UIAtlas), typeof(UIFont), typeof(Mesh) };
 
-	/// <summary>The scene-placed services of the main scene.</summary>
+	/// <summary>The scene-placed services of the main scene; those that serve level scenes too sit on the UI root (GSInappAndroid, GAController).</summary>
 	static readonly Type[] mainServices =
 	{
-		typeof(GSInitializer), typeof(GalveTia), typeof(GAController), typeof(CountryDetection), typeof(UpdateCheck),
+		typeof(GSInitializer), typeof(GalveTia), typeof(CountryDetection), typeof(UpdateCheck),
 		typeof(BannerAdCheck), typeof(ChamAdCheck), typeof(GMGButtonCheck), typeof(GMGLinkCheck), typeof(GoogleFeatureCheck),
 		typeof(InterAdCheck), typeof(ParseCheck), typeof(PricePointCheck), typeof(QuestCheck), typeof(SummerSaleCheck),
-		typeof(VidoeCheck), typeof(AdMob), typeof(UserProfileWorker), typeof(PlayServicesEvents), typeof(GSInappAndroid),
+		typeof(VidoeCheck), typeof(AdMob), typeof(UserProfileWorker), typeof(PlayServicesEvents),
 		typeof(Quality), typeof(UIBike), typeof(UIRider), typeof(UICustomizeLift), typeof(FullScreenAds),
 	};
 
@@ -55,7 +55,7 @@ static class Scenes
 		panels = new List<UIPanel>();
 		if (!UI.instance)
 		{
-			uiRoot = Root(roots, "UI", typeof(UI));
+			uiRoot = Root(roots, "UI", typeof(UI), typeof(GSInappAndroid), typeof(GAController));
 			UI ui = uiRoot.GetComponent<UI>();
 			foreach (FieldInfo f in typeof(UI).GetFields().Where(f => IsPanel(f.FieldType))) f.SetValue(ui, Panel(f.FieldType));
 			Panel(typeof(UIOptions));
@@ -64,6 +64,23 @@ static class Scenes
 			UIOptions options = Find<UIOptions>();
 			options.gameObject.SetActive(false); // hidden until shown, so its toggles read the options saved by then
 			Child(options.gameObject, "Back", typeof(UIPanelButton)).GetComponent<UIPanelButton>().target = ui.menu.GetComponent<UIPanel>();
+			ui.scores.statistics.back.AddComponent<UIPanelButton>().target = ui.scores.GetComponent<UIPanel>();
+			ui.notifications.Back.AddComponent<UIPanelButton>().target = ui.menu.GetComponent<UIPanel>();
+			Wire(ui.inapp.freeShop.subscribeYoutube.transform, ui, "SubscribeYoutube");
+			foreach (var (panel, shop, from) in new (Component, GALocal.Shops, GALocal.Actions)[] { (ui.menu, GALocal.Shops.MainMenuShop, GALocal.Actions.MainMenu),
+				(ui.game.PausePanel, GALocal.Shops.PauseShop, GALocal.Actions.Pause), (ui.game.fail, GALocal.Shops.FailShop, GALocal.Actions.Fail), (ui.game.finish, GALocal.Shops.FinishShop, GALocal.Actions.Finish) })
+			{
+				GameObject coins = Child(panel.gameObject, "GetMoreCoins", typeof(UISlicedSprite)); // a get-more-coins button with its click trackers
+				Wire(coins.transform, ui, "GetMoreCoins");
+				coins.AddComponent<GAIAPChangeLocation>().Shops = shop;
+				coins.AddComponent<GAFlurryGetMoreCoins>().Action = from;
+				GAClick click = coins.AddComponent<GAClick>();
+				click.Action = GALocal.Actions.GetMoreCoins;
+				click.Label = from.ToString();
+				GAFlurryClick flurryClick = coins.AddComponent<GAFlurryClick>();
+				flurryClick.Action = GALocal.Actions.GetMoreCoins;
+				flurryClick.Label = from.ToString();
+			}
 			foreach (var (box, option) in new[] { (options.music, UserPrefs.Options.Music), (options.effects, UserPrefs.Options.Effects), (options.accel, UserPrefs.Options.Accelerometer),
 				(options.largeButtons, UserPrefs.Options.LargeButton), (options.transparentShadow, UserPrefs.Options.TransparentShadow) })
 			{
@@ -259,6 +276,7 @@ static class Scenes
 		if (existing) return existing;
 		GameObject go = Child(uiRoot, type.Name, typeof(UIPanel));
 		panels.Add(go.GetComponent<UIPanel>());
+		built.Add(go.AddComponent<UIFrame>()); // the panel's camera place and banner
 		Component c = go.AddComponent(type);
 		built.Add(c);
 		return c;

@@ -98,7 +98,7 @@ public class MenuTests
 		Score(s, "r01", "Level_1_1", 3000);
 		Score(s, "r01", "Level_1_2", 3000);
 		string[] screens = ShopTests.Screens(s.Play("call FacebookLogin", "wait 1", "call ShowScores", "wait 0.5", "screen",
-			"call LoadFriendsScores", "wait 1", "screen", "call Statistics", "screen"));
+			"call LoadFriendsScores", "wait 1", "screen", "call Statistics", "screen", "tap back", "screen"));
 		Assert.Contains("Header: World scores", screens[0]);
 		Assert.Matches("userName: r01\\s+score: 9,400\\s+position: 1\\.", screens[0]);
 		Assert.Contains("userName: " + friend, screens[0]);
@@ -107,6 +107,7 @@ public class MenuTests
 		Assert.DoesNotContain("r01", screens[1]);
 		Assert.Contains("inviteSource(Clone)", screens[1]);
 		Assert.True(new[] { "TotalScores: 0", "TotalRace: 5", "Duels: 3", "DuelsWon: 1", "DuelsLost: 2" }.All(screens[2].Contains));
+		Assert.Contains("panel: UIScores", screens[3]);
 
 		s = ShopTests.Seeded();
 		s.Online = false;

@@ -44,6 +44,7 @@ public class RaceTests
 		Assert.Matches(@"RearWheel at .*, motor 40", Look(run, Bike));
 		Assert.Contains("torque (30.0, 0.0, 0.0)", Look(run, Bike));
 		Assert.Contains("trackEvent(\"Event\", \"Start\", \"Norway 1\", 0)", run);
+		Assert.Contains("trackEvent(\"Event\", \"FinishStar\", \"Norway 1\", 3)", run);
 		Assert.True(float.Parse(Label(screens[1], "time")) > 1f);
 		Assert.Equal("108", Label(screens[1], "coinLabel")); // each new star pays 12 x 3 on the first level
 		Assert.Contains("player at (83.3, 0.0, 0.0)", Look(run, "progress")); // the third star lies at 250 of 300
@@ -68,13 +69,17 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void FinishOnAnEvenLaunchOffersAdviceWhoseActionOpensTheUnlock()
+	public void FinishOnAnEvenLaunchOffersAdviceWhoseUnlockIsNotPaidAndLeadsToTheMenu()
 	{
 		Session s = Player(("TotalLaunchesSinceUpdate2", 1));
-		string[] screens = ShopTests.Screens(Play(s, "enter Start", "enter Finish", "wait 0.2", "call Next", "screen", "call DoAction", "screen"));
+		string run = Play(s, "enter Start", "enter Finish", "wait 0.2", "call Next", "screen", "call DoAction", "screen", "call BuyAll", "wait 0.2", "screen", "call Ok", "wait 0.5", "screen");
+		string[] screens = ShopTests.Screens(run);
 		Assert.Contains("panel: UIAdvice", screens[0]);
 		Assert.Contains("Unlock any world", screens[0]);
 		Assert.Contains("panel: UIPackageUnlock", screens[1]);
+		Assert.Contains("The purchase could not be completed", screens[2]);
+		Assert.Contains("panel: UIMenu", screens[3]);
+		Assert.Single(Regex.Matches(run, "startSession"));
 	}
 
 	[Fact]

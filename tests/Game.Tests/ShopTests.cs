@@ -57,7 +57,7 @@ public class ShopTests
 	public void FreeCoinsPayEachOfferOnceAndNoVideoShowsItsPanel()
 	{
 		var s = Seeded();
-		string[] screens = Screens(s.Play("call GetMoreCoins", "call EarnForFree", "wait 0.2", "screen",
+		string[] screens = Screens(s.Play("call GetMoreCoins", "call EarnForFree", "wait 0.2", "screen", "tap subscribeYoutube",
 			"call FacebookLogin", "wait 0.3", "call Like", "wait 0.3", "call Invite", "wait 0.3", "tap Hill Moto Climb", "wait 0.2", "screen",
 			"call Back", "screen", "call EarnForFree", "call OfferWallClick", "screen", "call OK",
 			"call GMGOpen", "call Back", "call GMGOpen", "tap Hill Moto Climb", "screen"));
@@ -69,7 +69,7 @@ public class ShopTests
 		Assert.Contains("panel: UILinks", screens[4]);
 		Assert.Single(screens[4].Split('\n'), l => l.Contains("title: Stunt Rider"));
 		Assert.Equal("1", s.Pref("clicked-com.example.hillmoto"));
-		Assert.Equal("900", s.Pref("moneys"));
+		Assert.Equal("1100", s.Pref("moneys"));
 	}
 
 	[Fact]

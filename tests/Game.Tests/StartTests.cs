@@ -73,14 +73,14 @@ public class StartTests
 		var panels = new[] { ("GetMoreCoins", "UIInapp"), ("Upgrade", "UICustomize"), ("UpgradeBike", "UIBikeCustomize"), ("ShowScores", "UIScores"),
 			("ShowUpgrade", "UIUpgrade"), ("GMGOpen", "UILinks"), ("GoogleFeature", "UIPackageUnlock"), ("Video", "UINoVideo") };
 		foreach (var (button, _) in panels) lines.AddRange(new[] { "call " + button, "screen", button == "Video" ? "call OK" : "call Back", "screen" });
-		lines.AddRange(new[] { "tap Options", "screen", "tap Back", "screen", "call ShowNotifications", "screen", "call LoadMainMenu", "wait 0.5",
+		lines.AddRange(new[] { "tap Options", "screen", "tap Back", "screen", "call ShowNotifications", "screen", "tap Back", "screen",
 			"call Play", "screen", "call LoadMainMenu", "wait 0.5", "call ShowExitDialog", "wait 0.5", "screen" });
 		string run = s.Play(lines.ToArray());
 		Assert.Contains("moneys: 200", run);
 		Assert.Contains("NotificationsCount: 2", run);
 		var shown = run.Split('\n').Where(l => l.StartsWith("panel: ")).Select(l => l.Substring(7).Trim());
 		var expected = new[] { "UIMenu" }.Concat(panels.Append(("Options", "UIOptions")).SelectMany(p => new[] { p.Item2, "UIMenu" }));
-		Assert.Equal(expected.Concat(new[] { "UINotifications", "UIDefaultControlChoice" }), shown); // the exit button quits before the last screen
+		Assert.Equal(expected.Concat(new[] { "UINotifications", "UIMenu", "UIDefaultControlChoice" }), shown); // the exit button quits before the last screen
 	}
 
 	[Fact]

@@ -50,9 +50,9 @@ public class SwitchesTests
 	{
 		var s = new Session();
 		Given.Config(s, Studio + "PARSE/TX3.txt", "TRUE");
-		string run = s.Play("call OK", "wait 0.5", "tap Options", "tap music", "call GetMoreCoins", "tap 01 viewSource(Clone)", "pause", "pause off");
+		string run = s.Play("call OK", "wait 0.5", "tap Options", "tap music", "tap Back", "tap GetMoreCoins", "tap 01 viewSource(Clone)", "pause", "pause off");
 		foreach (string call in new[] { "startSession(", "trackPage(\"UIOptions\")", "trackEvent(\"Game mood\", \"layout\", \"Music off\")",
-			"trackEvent(\"Click\", \"GetMoreCoins\", \"10,000 coins\")", "trackFlurryEvent(\"GetMoreCoins click 10,000 coins\", \"FB Not Logged\")", "endSession()" })
+			"trackEvent(\"Click\", \"GetMoreCoins\", \"10,000 coins\")", "trackFlurryEvent(\"GetMoreCoins click 10,000 coins\", \"FB Not Logged\")", "trackEvent(\"IAP Fail\", \"MainMenuShop\"", "endSession()" })
 			Assert.Contains("com.example.gai.GaiFacade." + call, run);
 		Assert.DoesNotContain("Parse save", run);
 		Assert.NotNull(s.Pref("parse_session_out_of_focus"));
