@@ -1,5 +1,5 @@
 /*
- * One level of a package: its scene and coin unlock price come from the ProductInfo asset, while
+ * One level of a package: its scene, coin unlock price and goal come from the ProductInfo asset, while
  * package and index are set when ProductInfo is loaded. Results live in the player's profile
  * (GSApp.UserProfile) under the scene name; the best run's ghost, bike and outfit are kept in
  * PlayerPrefs under the scene name. The opponent of the next race is kept in memory only.
@@ -14,10 +14,10 @@ public class LevelInfo
 	public int unlockPrice;
 
 	/// <summary>
-	/// No level here is locked by a goal: like an unset GSUnlock field in Unity, this one is not
-	/// initialized, so UI.CheckLevel offers the coin unlock.
+	/// The goal that locks the level, from the ProductInfo asset; like an unset GSUnlock field in
+	/// Unity, an absent one is not initialized, so UI.CheckLevel offers the coin unlock, as it does
+	/// once the goal is met.
 	/// </summary>
-	[NonSerialized]
 	public GSUnlock UnlockCondition = new GSUnlock(new GSUnlockCondition[0], GSConditionOperators.AND) { IsInitialized = false };
 
 	[NonSerialized]

@@ -18,7 +18,7 @@ public class UILevelScoreView : MonoBehaviour {
     public void UpdateItem(bool isFriendScoreView = false) {
 		if (info != null) {
 			position.text = string.Format("{0}.",info.position + 1);
-			var d = TimeSpan.FromSeconds(info.time);
+			var d = TimeSpan.FromMilliseconds(Math.Round(info.time * 1000)); // to the millisecond, as Mono's FromSeconds
 			time.text = string.Format("{0:0}:{1:00}.{2:00}",
 			                             d.Minutes,
 			                             d.Seconds,

@@ -39,18 +39,21 @@ public class MenuTests
 		Assert.Equal("0", s.Pref("useAccelerometer"));
 
 		screens = ShopTests.Screens(s.Play("call ShowPackages", "tap Uluru", "screen", "call Back", "screen", "tap Norway", "screen", "call Apply", "screen",
-			"tap item(Clone)#3", "screen", "call Back", "tap item(Clone)#2", "screen", "call Yes", "screen"));
+			"tap item(Clone)#3", "screen", "call Back", "tap item(Clone)#2", "screen"));
 		Assert.Contains("panel: UIPackageUnlock", screens[0]);
 		Assert.Equal(4, Count(screens[1], "title"));
 		Assert.Contains("panel: UIBikeCustomize", screens[2]);
 		Assert.Contains("panel: UILevels", screens[3]);
 		Assert.Equal(3, Count(screens[3], "title"));
 		Assert.Contains("panel: UIPackageUnlock", screens[4]);
-		Assert.Contains("You need 500 coins", screens[5]);
-		Assert.Contains("panel: UIInapp", screens[6]);
+		Assert.Contains("title: Locked\n  text: Unlocks when you reach a total score of 5000", screens[5]);
 
+		Given.Pref(s, "UP_Levels", "[\"Level_2_1\",true,3000,5000,0,false]"); // the goal met in another world
 		string[] level2 = { "call ShowPackages", "tap Norway", "call Apply", "tap item(Clone)#2", "screen" };
-		screens = ShopTests.Screens(s.Play(new[] { "call GPlusOne" }.Concat(level2).Concat(new[] { "call Yes", "screen" }).ToArray()));
+		screens = ShopTests.Screens(s.Play(level2.Concat(new[] { "call Yes", "screen" }).ToArray()));
+		Assert.Contains("You need 500 coins", screens[0]);
+		Assert.Contains("panel: UIInapp", screens[1]);
+		screens = ShopTests.Screens(s.Play(new[] { "call AskMeLater", "call GPlusOne" }.Concat(level2).Concat(new[] { "call Yes", "screen" }).ToArray())); // the fourth launch asks for a rating first
 		Assert.Contains("Unlock this level for 500 coins?", screens[0]);
 		Assert.Contains("panel: UILevelScores", screens[1]);
 		Assert.Equal("500", s.Pref("moneys"));
@@ -64,11 +67,12 @@ public class MenuTests
 		var s = ShopTests.Seeded();
 		for (int i = 1; i <= 12; i++) Score(s, "r" + i.ToString("00"), "Level_1_1", 2000 + 100 * i);
 		string friend = Regex.Match(Call(s, "graph.facebook.com/v2.2/me?access_token=friend-token"), "\"id\":\"(\\d+)\"").Groups[1].Value;
-		Score(s, friend, "Level_1_1", 4000);
+		Score(s, friend, "Level_1_1", 4003);
 		string run = s.Play(OpenNorwayLevel1.Concat(new[] { "screen", "call LoadWorldScores", "wait 0.5", "screen", "tap fight#2", "wait 1", "screen" }).ToArray());
 		string[] screens = ShopTests.Screens(run);
 		Assert.Equal(10, Count(screens[0], "userName"));
 		Assert.DoesNotContain("userName: r01", screens[0]);
+		Assert.Contains("time: 0:40.03", screens[0]);
 		Assert.Equal(13, Count(screens[1], "userName"));
 		Assert.Contains("userName: r01", screens[1]);
 		Assert.Contains("Fight vs r02", run);

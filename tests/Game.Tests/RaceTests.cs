@@ -69,6 +69,18 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void CoinsPayTheStarsAndTheTimeAndASlowRunScoresBelowTheCap()
+	{
+		Session s = Player();
+		string screen = ShopTests.Screens(Play(s, "enter Start", "enter First", "wait 34", "enter Finish", "wait 4.5", "screen"))[0];
+		float t = float.Parse(Label(screen, "time"));
+		int coins = 36 + (int)(((300 - t) / 10 + 30) * 3); // the first star (12 x 3), then the time formula with a clear victory
+		Assert.InRange(int.Parse(Label(screen, "coins")), coins - 1, coins + 1);
+		double points = 300 - t + System.Math.Pow(1 + 5 * (60 - t), 2); // a run faster than 60 s: a squared bonus, under the 20,000 cap
+		Assert.InRange(int.Parse(Label(screen, "points").Replace(",", "")), points - 15, points + 15);
+	}
+
+	[Fact]
 	public void FinishOnAnEvenLaunchOffersAdviceWhoseUnlockIsNotPaidAndLeadsToTheMenu()
 	{
 		Session s = Player(("TotalLaunchesSinceUpdate2", 1));

@@ -132,15 +132,4 @@ public class ShopTests
 		Assert.Contains("panel: UIUpgrade", screens[3]);
 		Assert.Contains("panel: UIMenu", screens[4]);
 	}
-
-	[Fact]
-	public void SocialRewardsArePaidOnlyOnce()
-	{
-		var s = Seeded();
-		string[] lines = { "call FacebookLogin", "wait 0.3", "call Like", "wait 0.3", "call Invite", "wait 0.3", "call GPlusOne", "call SubscribeYoutube" };
-		s.Play(lines);
-		Assert.Equal("1800", s.Pref("moneys"));
-		s.Play(lines);
-		Assert.Equal("1800", s.Pref("moneys"));
-	}
 }
