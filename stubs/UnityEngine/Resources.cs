@@ -1,5 +1,6 @@
 // Stand-in for Unity's Resources: prefabs and ScriptableObjects are JSON files under the game's
-// Resources folder, read by one generic loader (an object: its name, components and children; a ScriptableObject: its type and fields); art is a blank placeholder.
+// Resources folder, read by one generic loader (an object: its name, components and children; a
+// ScriptableObject: its type and fields); art is a blank placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
