@@ -138,9 +138,6 @@ namespace Prime31
 		static readonly List<QuestDefinition> quests = JsonSerializer.Deserialize<List<QuestDefinition>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PlayGamesQuests.json")));
 		static readonly string stateFile = Path.Combine(Application.persistentDataPath, "PlayGames.json");
 		static readonly PlayerState state = File.Exists(stateFile) ? JsonSerializer.Deserialize<PlayerState>(File.ReadAllText(stateFile)) : new PlayerState();
-		static readonly Dictionary<string, long> bestScores = state.bestScores;
-		static readonly List<string> unlocked = state.unlocked;
-		static readonly Dictionary<string, long> eventCounts = state.eventCounts;
 
 		static void Keep()
 		{
@@ -183,12 +180,12 @@ namespace Prime31
 		public static void showLeaderboard(string leaderboardId)
 		{
 			long score;
-			Debug.Log("PlayGameServices: leaderboard " + leaderboardId + ": " + (bestScores.TryGetValue(leaderboardId, out score) ? playerId + " " + score : "no scores"));
+			Debug.Log("PlayGameServices: leaderboard " + leaderboardId + ": " + (state.bestScores.TryGetValue(leaderboardId, out score) ? playerId + " " + score : "no scores"));
 		}
 
 		public static void showAchievements()
 		{
-			Debug.Log("PlayGameServices: achievements unlocked: " + string.Join(", ", unlocked));
+			Debug.Log("PlayGameServices: achievements unlocked: " + string.Join(", ", state.unlocked));
 		}
 
 		public static void showQuestList()
@@ -228,9 +225,9 @@ namespace Prime31
 				return;
 			}
 			long best;
-			if (!bestScores.TryGetValue(leaderboardId, out best) || score > best)
+			if (!state.bestScores.TryGetValue(leaderboardId, out best) || score > best)
 			{
-				bestScores[leaderboardId] = score;
+				state.bestScores[leaderboardId] = score;
 				Keep();
 			}
 		}
@@ -239,7 +236,7 @@ namespace Prime31
 		{
 			List<GPGScore> scores = new List<GPGScore>();
 			long best;
-			if (bestScores.TryGetValue(leaderboardId, out best))
+			if (state.bestScores.TryGetValue(leaderboardId, out best))
 			{
 				scores.Add(new GPGScore { playerId = playerId, leaderboardId = leaderboardId, value = best });
 			}
@@ -253,9 +250,9 @@ namespace Prime31
 				Debug.Log("PlayGameServices.unlockAchievement: not signed in");
 				return;
 			}
-			if (!unlocked.Contains(achievementId))
+			if (!state.unlocked.Contains(achievementId))
 			{
-				unlocked.Add(achievementId);
+				state.unlocked.Add(achievementId);
 				Keep();
 				if (showsCompletionNotification)
 				{
@@ -270,7 +267,7 @@ namespace Prime31
 		public static List<GPGAchievementMetadata> getAllAchievementMetadata()
 		{
 			List<GPGAchievementMetadata> list = new List<GPGAchievementMetadata>();
-			foreach (string id in unlocked)
+			foreach (string id in state.unlocked)
 			{
 				list.Add(new GPGAchievementMetadata { achievementId = id, state = 0 });
 			}
@@ -285,8 +282,8 @@ namespace Prime31
 				return;
 			}
 			long count;
-			eventCounts.TryGetValue(eventId, out count);
-			eventCounts[eventId] = count + steps;
+			state.eventCounts.TryGetValue(eventId, out count);
+			state.eventCounts[eventId] = count + steps;
 			// The event advances the milestone of each accepted quest it counts for, up to its target.
 			List<QuestDefinition> advanced = quests.Where(q => q.eventId == eventId && state.questCounts.ContainsKey(q.name) && state.questCounts[q.name] < q.target).ToList();
 			foreach (QuestDefinition quest in advanced)
@@ -303,7 +300,7 @@ namespace Prime31
 		public static void loadAllEvents()
 		{
 			List<GPGEvent> events = new List<GPGEvent>();
-			foreach (KeyValuePair<string, long> pair in eventCounts)
+			foreach (KeyValuePair<string, long> pair in state.eventCounts)
 			{
 				events.Add(new GPGEvent { eventId = pair.Key, value = pair.Value });
 			}
