@@ -22,10 +22,11 @@ public class RaceTests
 
 	static string Play(Session s, params string[] lines) { return s.Play(FirstRace.Concat(lines).ToArray()); }
 
-	/// <summary>What the n-th "look name" line of a run printed.</summary>
+	/// <summary>What the n-th "look name" line of a run printed: its first line and the indented part lines (a frame's log may follow).</summary>
 	static string Look(string run, string name, int n = 1)
 	{
-		return run.Split("> look " + name + "\n").Skip(n).First().Split("\n> ")[0];
+		string[] lines = run.Split("> look " + name + "\n").Skip(n).First().Split('\n');
+		return string.Join("\n", lines.Take(1).Concat(lines.Skip(1).TakeWhile(l => l.StartsWith("  "))));
 	}
 
 	static string Label(string screen, string label) { return Regex.Match(screen, "\n  " + label + ": (.*)").Groups[1].Value.Trim(); }
@@ -192,7 +193,7 @@ public class RaceTests
 			.Concat(new[] { "enter TankerStop", "enter CraneArrowStop", "look " + Bike, "look Road", "look Tanker", "look CraneArrow", "wait 0.2", "look Tanker", "look CraneArrow" }).ToArray());
 		foreach (string p in Props) Assert.NotEqual(Look(run, p), Look(run, p, 2));
 		foreach (string gone in new[] { "Wall", "Shed", "Barrel", "Nitro", "TimedMine" }) Assert.Equal("no active object " + gone, Look(run, gone, 2));
-		Assert.Contains("Plank at (0.0, 0.0, 170.0) turned (0.0, 0.0, 0.0)\n", Look(run, "Bridge", 2)); // awake, its joint broken
+		Assert.Matches(@"Plank at \(0\.0, 0\.0, 170\.0\) turned \(0\.0, 0\.0, 0\.0\)(\n|$)", Look(run, "Bridge", 2)); // awake, its joint broken
 		Assert.Contains("Flag at (0.0, 0.0, 145.0) turned (0.0, 0.0, 0.0), playing", Look(run, "AnimatedArea", 2));
 		Assert.Contains("TunnelLand at (0.0, 0.0, 95.0) turned (0.0, 0.0, 0.0), collider off", Look(run, "TunnelLand", 2));
 		Assert.Contains("Mill at (0.0, 0.0, 155.0) turned (0.0, 0.0, 0.0), torque (0.0, 0.0, 10.0)", Look(run, "Mill", 2));
