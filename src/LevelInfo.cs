@@ -14,9 +14,9 @@ public class LevelInfo
 	public int unlockPrice;
 
 	/// <summary>
-	/// The goal that locks the level, from the ProductInfo asset; like an unset GSUnlock field in
-	/// Unity, an absent one is not initialized, so UI.CheckLevel offers the coin unlock, as it does
-	/// once the goal is met.
+	/// The goal that locks the level, from the ProductInfo asset: UI.CheckLevel shows it while it is
+	/// not met, and a met goal opens the level (CanPlay). Like an unset GSUnlock field in Unity, an
+	/// absent one is not initialized, so UI.CheckLevel offers the coin unlock.
 	/// </summary>
 	public GSUnlock UnlockCondition = new GSUnlock(new GSUnlockCondition[0], GSConditionOperators.AND) { IsInitialized = false };
 
@@ -45,11 +45,15 @@ public class LevelInfo
 
 	/// <summary>
 	/// Open to play: up to the one after the package's passed levels, or unlocked on its own
-	/// (any stored record, as LevelInfo.Unlock adds one).
+	/// (any stored record, as LevelInfo.Unlock adds one, or its goal met).
 	/// </summary>
 	public bool CanPlay
 	{
-		get { return this.index <= this.package.PassedLevel || GSApp.UserProfile.FindLevel(this.scene); }
+		get
+		{
+			return this.index <= this.package.PassedLevel || GSApp.UserProfile.FindLevel(this.scene)
+				|| (this.UnlockCondition.IsInitialized && this.UnlockCondition.IsUnlocked);
+		}
 	}
 
 	/// <summary>

@@ -627,7 +627,7 @@ public class UI : MonoBehaviour
 		else if (!level.IsPassed)
 		{
 			int unlockPrice = level.GetUnlockPrice();
-			if (level.UnlockCondition.IsInitialized && !level.UnlockCondition.IsUnlocked)
+			if (level.UnlockCondition.IsInitialized)
 			{
 				UI.instance.Message(Localizator.Get(LocalizatorStrings.Locked), level.UnlockCondition.GetDescription(), null);
 			}

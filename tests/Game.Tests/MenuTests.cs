@@ -29,7 +29,7 @@ public class MenuTests
 	static int Count(string screen, string label) { return Regex.Matches(screen, "\n  " + label + ": ").Count; }
 
 	[Fact]
-	public void FirstPlayAsksForControlsThenPackagesOpenLevelsAndCoinsUnlockOne()
+	public void FirstPlayAsksForControlsThenPackagesOpenLevelsCoinsUnlockOneAndAMetGoalOpensAnother()
 	{
 		var s = new Session();
 		File.WriteAllText(Path.Combine(s.Data, "PlayerPrefs.json"), "{\"PRIVACY_OK\":1}");
@@ -39,26 +39,33 @@ public class MenuTests
 		Assert.Equal("0", s.Pref("useAccelerometer"));
 
 		screens = ShopTests.Screens(s.Play("call ShowPackages", "tap Uluru", "screen", "call Back", "screen", "tap Norway", "screen", "call Apply", "screen",
-			"tap item(Clone)#3", "screen", "call Back", "tap item(Clone)#2", "screen"));
+			"tap item(Clone)#3", "screen", "call Back", "tap item(Clone)#2", "screen", "call Yes", "screen"));
 		Assert.Contains("panel: UIPackageUnlock", screens[0]);
 		Assert.Equal(4, Count(screens[1], "title"));
 		Assert.Contains("panel: UIBikeCustomize", screens[2]);
 		Assert.Contains("panel: UILevels", screens[3]);
 		Assert.Equal(3, Count(screens[3], "title"));
 		Assert.Contains("panel: UIPackageUnlock", screens[4]);
-		Assert.Contains("title: Locked\n  text: Unlocks when you reach a total score of 5000", screens[5]);
+		Assert.Contains("You need 500 coins", screens[5]);
+		Assert.Contains("panel: UIInapp", screens[6]);
 
-		Given.Pref(s, "UP_Levels", "[\"Level_2_1\",true,3000,5000,0,false]"); // the goal met in another world
 		string[] level2 = { "call ShowPackages", "tap Norway", "call Apply", "tap item(Clone)#2", "screen" };
-		screens = ShopTests.Screens(s.Play(level2.Concat(new[] { "call Yes", "screen" }).ToArray()));
-		Assert.Contains("You need 500 coins", screens[0]);
-		Assert.Contains("panel: UIInapp", screens[1]);
-		screens = ShopTests.Screens(s.Play(new[] { "call AskMeLater", "call GPlusOne" }.Concat(level2).Concat(new[] { "call Yes", "screen" }).ToArray())); // the fourth launch asks for a rating first
+		screens = ShopTests.Screens(s.Play(new[] { "call GPlusOne" }.Concat(level2).Concat(new[] { "call Yes", "screen" }).ToArray()));
 		Assert.Contains("Unlock this level for 500 coins?", screens[0]);
 		Assert.Contains("panel: UILevelScores", screens[1]);
 		Assert.Equal("500", s.Pref("moneys"));
-		Assert.Contains("panel: UILevelScores", ShopTests.Screens(s.Play(level2))[0]);
+
+		// Forest 2 is free but locked by its goal, which one race of Norway 1 passes
+		string[] forest2 = { "call ShowPackages", "tap Forest", "call Apply", "tap item(Clone)#2", "screen" };
+		screens = ShopTests.Screens(s.Play(level2.Concat(forest2).ToArray()));
+		Assert.Contains("panel: UILevelScores", screens[0]);
 		Assert.Equal("500", s.Pref("moneys"));
+		Assert.Contains("title: Locked\n  text: Unlocks when you reach a total score of 5000", screens[1]);
+		s.Play(OpenNorwayLevel1.Concat(new[] { "call Alone", "wait 0.5", "enter Start", "enter Finish", "wait 4.5" }).ToArray());
+		string coins = s.Pref("moneys");
+		screens = ShopTests.Screens(s.Play(forest2));
+		Assert.Contains("panel: UILevelScores", screens[0]);
+		Assert.Equal(coins, s.Pref("moneys"));
 	}
 
 	[Fact]
