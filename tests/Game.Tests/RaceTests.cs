@@ -29,7 +29,7 @@ public class RaceTests
 		return string.Join("\n", lines.Take(1).Concat(lines.Skip(1).TakeWhile(l => l.StartsWith("  "))));
 	}
 
-	static string Label(string screen, string label) { return Regex.Match(screen, "\n  " + label + ": (.*)").Groups[1].Value.Trim(); }
+	internal static string Label(string screen, string label) { return Regex.Match(screen, "\n  " + label + ": (.*)").Groups[1].Value.Trim(); }
 
 	[Fact]
 	public async Task RaceFromStartGateToFinishShowsResultsKeepsTheBestAndReportsScoreAndGhost()

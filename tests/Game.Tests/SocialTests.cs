@@ -31,15 +31,10 @@ public class SocialTests
 			"call ShowPackages", "tap Norway", "call Apply", "tap item(Clone)#1", "wait 0.5", "call Skip", "wait 2", "enter Start", "wait 0.5", "enter Finish", "wait 1");
 		string[] screens = ShopTests.Screens(run);
 		Assert.Contains("title: Quest complete!", screens[1]);
-		Assert.Equal(Moneys(screens[0]) + 300, Moneys(screens[2]));
+		Assert.Equal(int.Parse(RaceTests.Label(screens[0], "moneys")) + 300, int.Parse(RaceTests.Label(screens[2], "moneys")));
 		Assert.Matches("leaderboard YOUR_LEADERBOARD_ID: LocalPlayer [1-9]", run);
 		Assert.Matches("achievements unlocked: .*achievement_complete_level.*achievement_reach_top_100", run);
 		Assert.DoesNotContain("achievement unlocked achievement_complete_level", run);
-	}
-
-	static int Moneys(string screen)
-	{
-		return int.Parse(Regex.Match(screen, @"moneys: (\d+)").Groups[1].Value);
 	}
 
 	[Fact]
