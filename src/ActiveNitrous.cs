@@ -41,13 +41,13 @@ public class ActiveNitrous : MonoBehaviour {
 			tmpLightFront.type=LightType.Spot;
 			tmpLightFront.range=0.7f;
 			tmpLightFront.intensity=0.5f;
-			tmpLightFront.color=new Color(200.0f,100.0f,10.0f,0.4f);
+			tmpLightFront.color=new Color(200.0f/255,100.0f/255,10.0f/255,0.4f);
 			
 			tmpLightBack = bike.rearWheel.gameObject.AddComponent<Light>();
 			tmpLightBack.type=LightType.Spot;
 			tmpLightBack.range=1f;
 			tmpLightBack.intensity=0.8f;
-			tmpLightBack.color=new Color(45.0f,30.0f,63.0f,0.5f);
+			tmpLightBack.color=new Color(45.0f/255,30.0f/255,63.0f/255,0.5f);
 			
 			StartCoroutine(LifeNitro());
 		}

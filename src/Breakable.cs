@@ -103,7 +103,7 @@ public class Breakable : MonoBehaviour
 				
 				// Integer Random.Range excludes its maximum, so the speed scale is 5 to 9 and the
 				// spin scale 2 to 4.
-				frag.velocity = Random.insideUnitSphere * Random.Range( 5, 10 );
+				frag.velocity = semiSphere * Random.Range( 5, 10 );
 				frag.angularVelocity = Random.insideUnitSphere * Random.Range( 2, 5 );
 			}
 			

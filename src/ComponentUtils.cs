@@ -13,7 +13,7 @@ public static class ComponentUtils {
     /// is disabled, so callers must allow a null result.
     /// </summary>
     public static Coroutine StartSafeCoroutine(this MonoBehaviour comp, IEnumerator coroutine) {
-        if (comp.gameObject.activeSelf && comp.enabled) {
+        if (comp.gameObject.activeInHierarchy && comp.enabled) {
             return comp.StartCoroutine(coroutine);
         } else {
             return null;

@@ -39,8 +39,9 @@ public class DoorWithTiming : MonoBehaviour
 		if(other.gameObject.layer == 17)
 		{
 			RendererObject.material = ActiveMaterial;
-			// Stops any move in progress so opening and closing never fight over the door.
+			// Stops any move in progress, and its closing sound, so opening and closing never fight over the door.
 			StopAllCoroutines();
+			if(Sound) Sound.Stop();
 			StartCoroutine(C_DoorMoving(DoorOpenedPosition.position, DoorOpenedPosition.rotation, OpenningTime, false));
 		}
 	}

@@ -1,6 +1,6 @@
 /*
- * Each trigger entry waits sleepTimer seconds, then explodes the target and destroys this
- * activator.
+ * Each trigger entry waits sleepTimer seconds, then explodes the target (if it still stands) and
+ * destroys this activator.
  */
 using UnityEngine;
 using System.Collections;
@@ -13,7 +13,7 @@ public class ExplosiveActivator : MonoBehaviour
 	protected IEnumerator OnTriggerEnter( Collider coll ) 
 	{
 		yield return new WaitForSeconds( sleepTimer );
-		target.Explode();
+		if( target ) target.Explode();
 		Destroy( gameObject );
 	}
 }

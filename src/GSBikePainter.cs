@@ -5,7 +5,7 @@ public class GSBikePainter : MonoBehaviour
 	public Renderer[] PartsToPaint;
 
 	public void Paint(GSBikePaint bikePaint){
-		foreach (MeshRenderer part in PartsToPaint){
+		foreach (Renderer part in PartsToPaint){
 			if (bikePaint){
 				part.material = bikePaint.PaintMaterial;
 			}

@@ -4,12 +4,15 @@ public class GSMine : MonoBehaviour {
 
     public Transform explosionSource;
     public AudioClip[] explosionClips;
+    private bool exploded;
     
     void Start() {
         useGUILayout = false;
     }
     
     void OnTriggerEnter( Collider coll ) {
+        if ( exploded ) return;
+        exploded = true;
         Destroy( this.collider );
 
         var explosion = explosionSource.Clone( );

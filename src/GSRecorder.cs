@@ -4,6 +4,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 public class GSRecorder : MonoBehaviour {
 
@@ -89,7 +90,7 @@ public class GSFrame {
         StringBuilder builder = new StringBuilder( 10000 );
         while ( queue.Count > 0 ) {
             var item = queue.Dequeue( );
-            builder.AppendFormat( "{0:0.##},", item );
+            builder.AppendFormat( CultureInfo.InvariantCulture, "{0:0.##},", item );
         }
         return builder.ToString( );
     }
@@ -99,7 +100,7 @@ public class GSFrame {
         Queue<float> queue = new Queue<float>( 10000 );
         foreach ( var item in items ) {
             float f;
-            if ( float.TryParse( item, out f ) ) {
+            if ( float.TryParse( item, NumberStyles.Float, CultureInfo.InvariantCulture, out f ) ) {
                 queue.Enqueue( f );
             }
         }

@@ -140,7 +140,7 @@ public class GSWheel : MonoBehaviour {
 				trailTransform.position = contact.point;
 				trail.emit = true;
 				trail.minEmission = velocity.magnitude * 20f;
-				trail.maxEmission = dust.minEmission * 1.5f;
+				trail.maxEmission = trail.minEmission * 1.5f;
 				trail.worldVelocity = velocity.normalized;
 			}
 		} else {

@@ -1,7 +1,7 @@
 /*
  * Level trigger props. Activator passes an Activate message to a single target. AnimatedArea plays
- * a set of animations while something is inside. Break schedules its own components for removal
- * after a collision.
+ * a set of animations while something is inside. Break schedules its own components, its object and
+ * its parent for removal after a collision.
  */
 using UnityEngine;
 
@@ -100,7 +100,7 @@ public class Break : MonoBehaviour
         Destroy(this, time);
         Destroy(rigidbody, time);
         Destroy(collider, time);
-        Destroy(transform, time);
-        Destroy(transform.parent, time);
+        Destroy(gameObject, time);
+        Destroy(transform.parent.gameObject, time);
     }
 }

@@ -5,6 +5,7 @@ public class MineTimer : MonoBehaviour {
 
 	public Transform explosionSource;
 	public AudioClip[] explosionClips;
+	private bool started;
 
 	// Use this for initialization
 	void Start () {
@@ -42,6 +43,8 @@ public class MineTimer : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider coll){
+		if (started) return;
+		started = true;
 		StartCoroutine(Timer());
 	}
 }

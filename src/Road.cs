@@ -1,6 +1,6 @@
 /*
- * Each physics step, puts the body back at its starting position and adds an impulse of speed
- * times 100 along its right axis. The body stays in place but carries that velocity.
+ * Each physics step, puts the body back at its starting position, clears its velocity and adds an
+ * impulse of speed times 100 along its right axis. The body stays in place but carries that velocity.
  */
 using UnityEngine;
 
@@ -32,6 +32,7 @@ public class Road : MonoBehaviour
 	protected void FixedUpdate() 
 	{ 
 		_rigidbody.position = origin;
+		_rigidbody.velocity = Vector3.zero;
 		_rigidbody.AddForce( velocity * 100, ForceMode.Impulse ); 
 	}
 }

@@ -19,7 +19,7 @@ public class Sfx : MonoBehaviour {
 				foreach (Sfx sfx in FindSceneObjectsOfType(typeof(Sfx))){
 					sfx.OnSfxEnabledChanged();
 				}
-				NGUITools.soundVolume = value ? 0 : 1;
+				NGUITools.soundVolume = Enabled && !value ? 1 : 0;
 			}
 		}
 	}
@@ -30,8 +30,8 @@ public class Sfx : MonoBehaviour {
 				// Stored inverted like music: an unset key reads 0, so effects start enabled.
 				enabled = PlayerPrefs.GetInt(key) == 0;
 			}
-			// Each read also resets the NGUI sound volume from the saved switch alone.
-			NGUITools.soundVolume = enabled.Value ? 1 : 0;
+			// Each read also resets the NGUI sound volume from the saved switch and the mute.
+			NGUITools.soundVolume = enabled.Value && !mute ? 1 : 0;
 			return (bool) enabled;
 		}
 		set {
@@ -41,7 +41,7 @@ public class Sfx : MonoBehaviour {
 				foreach (Sfx sfx in FindSceneObjectsOfType(typeof(Sfx))){
 					sfx.OnSfxEnabledChanged();
 				}
-				NGUITools.soundVolume = value ? 1 : 0;
+				NGUITools.soundVolume = value && !mute ? 1 : 0;
 			}
 		}
 	}
@@ -54,7 +54,7 @@ public class Sfx : MonoBehaviour {
 	}
 
 	public static void PlayClipAtPoint (AudioClip clip, Vector3 point) {
-		if (Enabled && clip) {
+		if (Enabled && !mute && clip) {
 			AudioSource.PlayClipAtPoint(clip, point);
 		}
 	}

@@ -46,6 +46,7 @@ public class SfxQueue : MonoBehaviour {
 				go.transform.parent = transform;
 				src = go.AddComponent<AudioSource>();
 				go.AddComponent<Sfx>();
+				src.volume = Sfx.Mute ? 0 : 1;
 			}
 			src.playOnAwake = false;
 			src.transform.position = point;

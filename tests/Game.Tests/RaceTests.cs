@@ -129,12 +129,13 @@ public class RaceTests
 	public void CrashShowsFailPanelWhoseRestartContinuesFromTheCheckpointWithoutAClearVictory()
 	{
 		Session s = Player();
-		string run = Play(s, "enter Start", "enter First", "enter Checkpoint1", "wait 0.3", "enter Mine", "wait 0.1", "screen", "call Restart", "wait 0.5", "screen",
+		string run = Play(s, "enter Start", "enter First", "enter Checkpoint1", "wait 0.3", "enter Mine", "wait 0.1", "look explosionSource(Clone)#2", "screen", "call Restart", "wait 0.5", "screen",
 			"look " + Bike, "enter Water", "wait 0.1", "screen", "call Restart", "wait 0.5", "enter Finish", "wait 0.2",
 			"call Restart", "wait 0.2", "call Alone", "wait 0.5", "enter Start", "enter Checkpoint1", "enter Mine", "wait 0.1", "call StartOver", "wait 0.5", "screen",
 			"enter Start", "enter Mine", "wait 0.1", "call Exit", "wait 1", "screen");
 		string[] screens = ShopTests.Screens(run);
 		Assert.Contains("panel: UIFail", screens[0]);
+		Assert.Equal("no active object explosionSource(Clone)#2", Look(run, "explosionSource(Clone)#2")); // one explosion, though every collider of the bike enters
 		Assert.Contains("panel: UIGame", screens[1]);
 		Assert.Equal("36", Label(screens[1], "coinLabel"));
 		Assert.True(float.Parse(Label(screens[1], "time")) >= 0.3f);
@@ -189,10 +190,11 @@ public class RaceTests
 	{
 		Session s = Player();
 		string run = Play(s, Props.Select(p => "look " + p).Concat(Triggers.Select(t => "enter " + t))
-			.Concat(new[] { "wait 0.5" }).Concat(Props.Select(p => "look " + p))
+			.Concat(new[] { "wait 0.5", "look explosionSource(Clone)#2" }).Concat(Props.Select(p => "look " + p))
 			.Concat(new[] { "enter TankerStop", "enter CraneArrowStop", "look " + Bike, "look Road", "look Tanker", "look CraneArrow", "wait 0.2", "look Tanker", "look CraneArrow" }).ToArray());
 		foreach (string p in Props) Assert.NotEqual(Look(run, p), Look(run, p, 2));
 		foreach (string gone in new[] { "Wall", "Shed", "Barrel", "Nitro", "TimedMine" }) Assert.Equal("no active object " + gone, Look(run, gone, 2));
+		Assert.Equal("no active object explosionSource(Clone)#2", Look(run, "explosionSource(Clone)#2")); // the timed mine explodes once
 		Assert.Matches(@"Plank at \(0\.0, 0\.0, 170\.0\) turned \(0\.0, 0\.0, 0\.0\)(\n|$)", Look(run, "Bridge", 2)); // awake, its joint broken
 		Assert.Contains("Flag at (0.0, 0.0, 145.0) turned (0.0, 0.0, 0.0), playing", Look(run, "AnimatedArea", 2));
 		Assert.Contains("TunnelLand at (0.0, 0.0, 95.0) turned (0.0, 0.0, 0.0), collider off", Look(run, "TunnelLand", 2));

@@ -218,7 +218,7 @@ public partial class Bezier : MonoBehaviour {
 	}
 	
 	public void Clean() {
-		float step = (points[points.Length - 1].z - points[0].z) / points.Length;
+		float step = (points[points.Length - 1].z - points[0].z) / (points.Length - 1);
 		for (int i = 1; i < points.Length; i++) {
 			points[i] = points[i - 1] + new Vector3(0f, 0f, step);
 		}
