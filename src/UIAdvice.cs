@@ -179,10 +179,9 @@ public class UIAdvice : MonoBehaviour {
 				PackageInfo package = ProductInfo.Instance.GetPackage(_norwayId);
 				if (!Advice7WasShown && !ProductInfo.Instance.unlockAllPacksSpecialOffer.IsBought && GSApp.LaunchesCountWhenUserBuyLevel == -1 && package.levels[package.levels.Length - 1].IsPassed)
 				{
-					GALocal.FlurryEvent("buy all levels");
-					GALocal.PopUpShow("Buy all levels");
-
 					if (GSApp.TotalLaunches - Advice7Launch >= 4) {
+						GALocal.FlurryEvent("buy all levels");
+						GALocal.PopUpShow("Buy all levels");
 						Advice7WasShown = true;
 
 						string description = Localizator.Get(LocalizatorStrings.advice7);
@@ -235,7 +234,7 @@ public class UIAdvice : MonoBehaviour {
 					if (((!Advice9WasShown && GSApp.InappsCount > 0 && GSApp.TotalLaunchesSinceUpdate - GSApp.LaunchesCountWhenUserBuyPurchase >= 3) || 
 					     (Advice9WasShown && GSApp.TotalLaunchesSinceUpdate %25 == 0)))
 					{
-						GALocal.FlurryEvent("special 150K");
+						GALocal.FlurryEvent("special 1500K");
 						GALocal.PopUpShow("Special 1500K");
 						Advice9WasShown = true;
 

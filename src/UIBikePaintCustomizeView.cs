@@ -13,7 +13,7 @@ public class UIBikePaintCustomizeView : MonoBehaviour {
 		if (!BikePaint.IsBought)
 			Price.text = "$" + BikePaint.Price;
 		else Price.text = string.Empty;
-		Material iconMaterial = ComponentUtils.Clone(Icon.material);
+		Material iconMaterial = Icon.material.name == "CloneMaterial" ? Icon.material : ComponentUtils.Clone(Icon.material);
 		iconMaterial.name = "CloneMaterial";
 		iconMaterial.mainTexture = BikePaint.Icon;
 		Icon.material = iconMaterial;

@@ -88,7 +88,7 @@ public class UIFreeShop : MonoBehaviour
         if (likeAccess) result++;
         bool rateAccess = (!GSApp.HasEverRated);
         facebookRate.SetActive(false);
-        if (rateAccess) result++;
+        if (rateAccess && facebookRate.activeSelf) result++;
         bool subscribeAccess = (!GSApp.HasEverSubscribedYoutube);
         subscribeYoutube.SetActive(subscribeAccess);
         if (subscribeAccess) result++;

@@ -45,7 +45,7 @@ public class UIItemView : MonoBehaviour {
     void Sell() {
         if(item.CanSell()) {
             UI.instance.Quest(string.Empty, Localizator.Get(LocalizatorStrings.SellItemRequest), () => {
-                GSApp.Moneys += item.price;
+                GSApp.Moneys += item.BackPrice;
                 item.IsBought = false;
                 SendMessageUpwards("ItemChanged", SendMessageOptions.DontRequireReceiver);
             }, false);
@@ -56,7 +56,7 @@ public class UIItemView : MonoBehaviour {
 
     void Buy() {
         if(item.CanBuy()) {
-            if (GSApp.Moneys <= item.price)
+            if (GSApp.Moneys < item.price)
             {
                 UI.instance.Quest(string.Empty, Localizator.Get(LocalizatorStrings.BuyMoreCoinsRequest), () => 
                 {
@@ -65,7 +65,7 @@ public class UIItemView : MonoBehaviour {
             }
             else
             {
-                GSApp.Moneys -= item.BackPrice;
+                GSApp.Moneys -= item.price;
                 item.IsBought = true;
             }            
             SendMessageUpwards("ItemChanged", SendMessageOptions.DontRequireReceiver);

@@ -389,6 +389,7 @@ public class UILevelScores : MonoBehaviour {
     }
 
     void hideSkipButton(int delay) {
+        StopAllCoroutines();
         SkipButton.gameObject.SetActive(false);
         if (delay == 2) {
             StartCoroutine(C_Delay2SecondsShowingButtons());

@@ -71,13 +71,13 @@ public class UIMenu : MonoBehaviour
 					NotificationCounting.SetActive(true);
 					NotificationsCount.text = NotificationController.NewCount.ToString();
 				}
-				else
+				else if (NotificationCounting != null && NotificationsCount != null)
 				{
 					NotificationCounting.SetActive(false);
 					NotificationsCount.text = string.Empty;
 				}
 			}
-			else
+			else if (NotificationButton != null)
 			{
 				NotificationButton.gameObject.SetActive(false);
 			}

@@ -50,7 +50,7 @@ public class UINotifications : MonoBehaviour
     {
         GALocal.FlurryEvent("Delete message notification");
         NotificationController.Delete(view.notification.id);
-        Destroy(view.gameObject);
+        DestroyImmediate(view.gameObject);
         Grid.Reposition();
     }
 

@@ -201,7 +201,7 @@ public class UIPackageUnlock : MonoBehaviour
 
     public void Back()
     {
-        if (this.unlockOneActive)
+        if (!this.unlockAll.activeSelf)
         {
             if (Application.loadedLevelName == ProductInfo.Instance.mainScene)
                 UI.instance.ShowPanel(back);

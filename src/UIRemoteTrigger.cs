@@ -19,6 +19,7 @@ public class UIRemoteTrigger : MonoBehaviour {
         while (true) {
             if (!target.activeInHierarchy) {
                 yield return null;
+                continue;
             }
 
             if (Input.GetMouseButtonUp(0)) {
@@ -27,6 +28,7 @@ public class UIRemoteTrigger : MonoBehaviour {
 
             if (Input.touchCount == 1) {
                 handleInput(Input.touches[0].position);
+                while (Input.touchCount > 0) yield return null;
             }
             yield return null;
         }

@@ -10,6 +10,8 @@ public class UIRiderPartView : MonoBehaviour {
     public UISprite background;
     public UISprite Locked;
 
+    Material material;
+
     public void UpdateView() {
 
         if (!item.IsBought) {
@@ -18,7 +20,7 @@ public class UIRiderPartView : MonoBehaviour {
             price.text = string.Empty;
         }
 
-        Material material = icon.material.Clone();
+        if (!material) material = icon.material.Clone();
         material.mainTexture = item.icon;
         icon.material = material;
 
