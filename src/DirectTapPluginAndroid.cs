@@ -194,12 +194,13 @@ public class DirectTapPluginAndroid : MonoBehaviour
 		
 		Debug.Log("DIRECTTAP_UNITY Wrapper called onShowNotPossible in finish context : cause [" + cause + "]");
 		if (onShowNotPossible != null) {
+			int showCause = DirectTapPluginAndroid.ShowErrorNoApplication;
 			try {
-				onShowNotPossible(Convert.ToInt32(cause));
+				showCause = Convert.ToInt32(cause);
 			} catch {
 				Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-				onShowNotPossible(DirectTapPluginAndroid.ShowErrorNoApplication);
 			}
+			onShowNotPossible(showCause);
 		}
 		
 		bool isQuit = true;
@@ -218,23 +219,25 @@ public class DirectTapPluginAndroid : MonoBehaviour
 	
 	public void DirectTapListenerOnShowNotPossible (string cause) {
 		if (onShowNotPossible != null) {
+			int showCause = DirectTapPluginAndroid.ShowErrorNoApplication;
 			try {
-				onShowNotPossible(Convert.ToInt32(cause));
+				showCause = Convert.ToInt32(cause);
 			} catch {
 				Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-				onShowNotPossible(DirectTapPluginAndroid.ShowErrorNoApplication);
 			}
+			onShowNotPossible(showCause);
 		}
 	}
 	
 	public void DirectTapListenerOnDismiss (string cause) {
 		if (onDismiss != null) {
+			int dismissCause = DismissCloseButton;
 			try {
-				onDismiss(Convert.ToInt32(cause));
+				dismissCause = Convert.ToInt32(cause);
 			} catch {
 				Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-				onDismiss(DismissCloseButton);
 			}
+			onDismiss(dismissCause);
 		}
 	}
 
@@ -246,8 +249,11 @@ public class DirectTapPluginAndroid : MonoBehaviour
 			
 			int size = androidListDtAds.Call<int>("size");
 			for (int i=0; i<size; i++) {
-				list.Add(new DirectTapAd(androidListDtAds.Call<AndroidJavaObject>("get", i)));
+				using (AndroidJavaObject androidDtAd = androidListDtAds.Call<AndroidJavaObject>("get", i)) {
+					list.Add(new DirectTapAd(androidDtAd));
+				}
 			}
+			androidListDtAds.Dispose();
 			
 			onReceiveAds(list);
 		}
@@ -255,12 +261,13 @@ public class DirectTapPluginAndroid : MonoBehaviour
 	
 	public void DirectTapListenerOnFailedToReceiveAds (string cause) {
 		if (onFailedToReceiveAds != null) {
+			int failCause = GetErrorNoApplication;
 			try {
-				onFailedToReceiveAds(Convert.ToInt32(cause));
+				failCause = Convert.ToInt32(cause);
 			} catch {
 				Debug.Log("DIRECTTAP_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-				onFailedToReceiveAds(GetErrorNoApplication);
 			}
+			onFailedToReceiveAds(failCause);
 		}
 	}
 	
@@ -306,6 +313,7 @@ public class DirectTapPluginAndroid : MonoBehaviour
 			for (int i=0; i<size; i++) {
 				ScreenShotUrlList.Add(listScreenShots.Call<string>("get", i));
 			}
+			listScreenShots.Dispose();
 		}
 		
 		public void Tap () {

@@ -32,6 +32,7 @@ public class Facebook : ISocialGameNetwork, ISocialNetwork
     public Facebook()
     {
         FacebookManager.sessionOpenedEvent += OnLoginSucceeded;
+        FacebookManager.loginFailedEvent += error => OnLoginFailed(error);
         FacebookAndroid.init(true);
     }
 
@@ -150,6 +151,7 @@ public class Facebook : ISocialGameNetwork, ISocialNetwork
         dShare = () =>
         {
             FacebookManager.sessionOpenedEvent -= dShare;
+            FacebookManager.reauthorizationSucceededEvent -= dShare;
             Share(args);
         };
 

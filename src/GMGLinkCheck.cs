@@ -40,7 +40,7 @@ public class GMGLinkCheck : MonoBehaviour
 	public void ParseResponse(string serverAnswer)
 	{
 	//splits the country codes that point to different links
-	string[] countries = serverAnswer.Split('*');
+	string[] countries = serverAnswer.Trim().Split(new char[] {'*'}, System.StringSplitOptions.RemoveEmptyEntries);
 	
 	//uses the link of the user's country code, or the last entry if the country is not on the list
 	string currentCountry = PlayerPrefs.GetString("CountryCode", "XX");
@@ -49,7 +49,7 @@ public class GMGLinkCheck : MonoBehaviour
 	{
 		string[] temp = countries[i].Split('+');
 		
-		if(temp[0].Equals(currentCountry) || countries.Length-1 == i)
+		if(temp.Length > 1 && (temp[0].Equals(currentCountry) || countries.Length-1 == i))
 		{
 			GMG_LINK = temp[1];
 			break;

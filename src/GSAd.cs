@@ -126,13 +126,15 @@ public static class GSAd
 		{
 			Server.GetAdsIds(countryCode,(ids)=>
 			         {
-				// An empty reply leaves completed uncalled, so queued renderers keep the default
-				// material, yet the day and list are still saved.
+				// An empty reply leaves completed uncalled and clears the queue, so queued renderers
+				// keep the default material, yet the day and list are still saved.
 				if (ids.Length > 0)
 				{
 					removeOldTextures(ids);
 					completed(ids);
 				}
+				else
+					renderers = null;
 				
 				//Update ads in PlayerPrefs
 				PlayerPrefs.SetInt(_adsUpdateAtName,DateTime.Now.DayOfYear);
@@ -144,9 +146,11 @@ public static class GSAd
 		}
 		else
 		{
-			string[] newIds = PlayerPrefs.GetString(_adsIdsName).Split(_delimiter.ToCharArray());
+			string[] newIds = PlayerPrefs.GetString(_adsIdsName).Split(_delimiter.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 			if (newIds.Length > 0)
 				completed(newIds);
+			else
+				renderers = null;
 		}
 	}
 	

@@ -78,7 +78,7 @@ public class GalveTia : MonoBehaviour
 				
 	    Debug.Log(download.text);
 		string serverAnswer = download.text;
-		string[] pairs = serverAnswer.Split('*');
+		string[] pairs = serverAnswer.Trim().Split(new char[] {'*'}, StringSplitOptions.RemoveEmptyEntries);
 		
 		string country = PlayerPrefs.GetString ("CountryCode", "XX");
 		if (ProductInfo.Instance.IsShowAd) 
@@ -87,7 +87,7 @@ public class GalveTia : MonoBehaviour
             {
 				string[] lineTemp = pairs[i].Split('+');
 				
-				if(lineTemp[0].Equals(country) || (pairs.Length - 1== i) || lineTemp[0].Equals("ALL")) 
+				if(lineTemp.Length > 1 && (lineTemp[0].Equals(country) || (pairs.Length - 1== i) || lineTemp[0].Equals("ALL"))) 
                 {
 					print("^^^^^^^^^^^^ init galveTia "+lineTemp[1]);
                     AdMob.SkipNextFocusCount = true;
@@ -102,7 +102,7 @@ public class GalveTia : MonoBehaviour
             {
 				string[] lineTemp = pairs[i].Split('+');
 				
-				if(lineTemp[0].Equals(country) || lineTemp[0].Equals("ALL")) 
+				if(lineTemp.Length > 1 && (lineTemp[0].Equals(country) || lineTemp[0].Equals("ALL"))) 
                 {
 					initAndShow(lineTemp[1]);
 					break;

@@ -116,6 +116,9 @@ public class GooglePlay : ISocialGameNetwork {
         au += 1;
         PlayerPrefs.SetInt("GOOGLEPLAYSIGNINFAIL", au);
         PlayerPrefs.Save();
+
+        if (OnLoginFailed != null)
+            OnLoginFailed(message);
     }
 
     private string FormatId(string id)

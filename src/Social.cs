@@ -107,7 +107,7 @@ public static class Social
 
     public static void Invite()
     {
-        if (gameNetwork != null)
+        if (socialNetwork != null)
         {
             Dictionary<string, string> args = new Dictionary<string, string>();
             args.Add("method", "apprequests");
@@ -130,7 +130,7 @@ public static class Social
 
     public static void Like()
     {
-        if (gameNetwork != null)
+        if (socialNetwork != null)
         {
             worker.Try(socialNetwork.Like);
         }

@@ -10,8 +10,8 @@ public class SocialMonoBehaviour : MonoBehaviour
 
 	public void Try(Action callback)
 	{
-		StopAllCoroutines();
-		StartCoroutine(C_ConnectionChecker(callback));
+		StopCoroutine("C_ConnectionChecker");
+		StartCoroutine("C_ConnectionChecker", callback);
 	}
 
 
@@ -37,6 +37,10 @@ public class SocialMonoBehaviour : MonoBehaviour
                     friendsIds.AddRange(ids);
                     counter++;
                 });
+            }
+            else
+            {
+                counter++;
             }
         }
 

@@ -38,11 +38,11 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void FriendsAreFetchedOnceAndReused()
+	public void FriendsAreFetchedOnceAndReusedThoughAnInviteComesMeanwhile()
 	{
 		var s = ShopTests.Seeded();
 		string run = s.Play("call FacebookLogin", "wait 0.3", "call Play", "tap Forest", "call Apply", "tap item(Clone)", "wait 1",
-			"call LoadFriendsScores", "wait 1", "call LoadNearScores", "wait 1", "call LoadFriendsScores", "wait 1");
+			"call LoadFriendsScores", "call Invite", "wait 1", "call LoadNearScores", "wait 1", "call LoadFriendsScores", "wait 1");
 		Assert.Equal(4, Regex.Matches(run, "OnLoadScoresComplete").Count);
 	}
 

@@ -12,6 +12,7 @@ public static class FacebookManager
 {
 	public static event Action sessionOpenedEvent;
 	public static event Action reauthorizationSucceededEvent;
+	public static event Action<string> loginFailedEvent; // never raised: the local player's login always succeeds
 
 	internal static void raiseSessionOpened()
 	{
