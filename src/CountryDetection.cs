@@ -103,7 +103,7 @@ public class CountryDetection : MonoBehaviour
 	}
 
 	public IEnumerator Locate(string useCountryCode, bool loadSavedData) {
-		Debug.Log("Locate: "+(string.IsNullOrEmpty(countryCode) ? "Current Location" : countryCode)+", "+(loadSavedData ? "allowed to load saved location" : "ignoring saved data"));
+		Debug.Log("Locate: "+(string.IsNullOrEmpty(useCountryCode) ? "Current Location" : useCountryCode)+", "+(loadSavedData ? "allowed to load saved location" : "ignoring saved data"));
 		statusMessage = "Locating...";
 		// Names and flags are cleared first, so a failed run never reports the previous country's
 		// names.

@@ -329,6 +329,7 @@ public static class GALocal
 		int prevOneDayCountLevel = PlayerPrefs.GetInt ("StartLevelPrevOneDayCountDay", 0);
 		int oneDayCount = PlayerPrefs.GetInt ("StartOneDayCount", 0);
 		countStart += 1;
+		oneDayCount += 1;
 		if (prevDay == 0) 
 		{
 			prevDay = day;
@@ -347,7 +348,11 @@ public static class GALocal
 		} else
 		{
 			if (prevOneDayCountLevel != day)
-				GaiBinding.TrackEvent(categoryGeneral, "Finish Count", "Finish Count", (float)countStart);
+			{
+				GaiBinding.TrackEvent(categoryGeneral, "Start Count", "Start Count", (float)oneDayCount);
+				oneDayCount = 0;
+				prevOneDayCountLevel = day;
+			}
 		}
 
 		PlayerPrefs.SetInt ("CountStartLevel", prevDay);
@@ -384,7 +389,11 @@ public static class GALocal
 		} else
 		{
 			if (prevOneDayCountLevel != day)
-				GaiBinding.TrackEvent(categoryGeneral, "Finish Count", "Finish Count", (float)countFinish);
+			{
+				GaiBinding.TrackEvent(categoryGeneral, "Finish Count", "Finish Count", (float)oneDayCount);
+				oneDayCount = 0;
+				prevOneDayCountLevel = day;
+			}
 		}
 
 		PlayerPrefs.SetInt ("CountFinishLevel", prevDay);

@@ -23,6 +23,7 @@ public static class NotificationController
                 foreach(string notificationJson in notificationJsons)
                 {
                     notifications.Add(new Notification((JsonNode)notificationJson.hashtableFromJson()));
+                    if (notifications[notifications.Count - 1].isNew) newCount++;
                 }
 
                 Sort();
@@ -99,7 +100,8 @@ public static class NotificationController
         
         foreach(Notification notification in notifications)
         {
-            json += notification.SourceHash.toJson() + _delimiter;
+            notification.SourceHash["isNew"] = notification.isNew;
+            json += notification.SourceHash.toJson().Replace(_delimiter.ToString(), "\\u007c") + _delimiter;
         }
 
         PlayerPrefs.SetString(_storageName, json.TrimEnd(_delimiter));

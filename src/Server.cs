@@ -9,7 +9,7 @@ using System.Security.Cryptography;
 
 public class Server : MonoBehaviour
 {
-	public const string baseUrl = "http://api-tx3.game-backend.example";
+	public const string baseUrl = "https://api-tx3.game-backend.example";
 	private const int maxLoadingCount = 2;
 	
 	public static string WebUrl;
@@ -107,11 +107,11 @@ public class Server : MonoBehaviour
 	}
 	
 	// json post
-	public static void JsonPost( string path, NameValueCollection args, Action<JsonNode> completed )
+	public static void JsonPost( string path, NameValueCollection args, Action<JsonNode> completed, Action error = null )
 	{
-		JsonPost<JsonNode>( baseUrl, path, args, completed );
+		JsonPost<JsonNode>( baseUrl, path, args, completed, error );
 	}
-	private static IEnumerator jsonPost<T>( string server, string path, NameValueCollection args, Action<T> completed )
+	private static IEnumerator jsonPost<T>( string server, string path, NameValueCollection args, Action<T> completed, Action error )
 	{
 		var uri = new System.Uri( Path.Combine( server, path ) );
 		var form = new WWWForm();
@@ -128,6 +128,10 @@ public class Server : MonoBehaviour
 		if (!string.IsNullOrEmpty( www.error ))
 		{
 			Debug.LogWarning( www.error );
+			if ( error != null )
+			{
+				error();
+			}
 		}
 		else if ( completed != null )
 		{
@@ -138,11 +142,15 @@ public class Server : MonoBehaviour
 			{
 				completed( (T)obj );
 			}
+			else if ( error != null )
+			{
+				error();
+			}
 		}
 	}
-	public static void JsonPost<T>( string server, string path, NameValueCollection args, Action<T> completed )
+	public static void JsonPost<T>( string server, string path, NameValueCollection args, Action<T> completed, Action error = null )
 	{
-		Instance.StartCoroutine( jsonPost<T>( server, path, args, completed ) );
+		Instance.StartCoroutine( jsonPost<T>( server, path, args, completed, error ) );
 	}
 	
 	public static void LoadShadow(ScoreInfo info, Action completed)
@@ -727,12 +735,11 @@ public class Server : MonoBehaviour
 			args["packages"] = profile.GetPackagesString();	
 		}
 		
-		profile.ClearChanges();
-		
 		JsonPost( "users/profile_set", args, (node) => 
 		{
 			if ( node.GetBool( "status" ) )
 			{
+				profile.ClearChanges();
 				if ( onComplete != null )
 				{
 					onComplete();
@@ -744,6 +751,12 @@ public class Server : MonoBehaviour
 				{
 					onError( node.GetNode( "error" ).GetString( "msg" ) );
 				}
+			}
+		}, () =>
+		{
+			if ( onError != null )
+			{
+				onError( "Request error" );
 			}
 		} );
 	}
@@ -772,7 +785,7 @@ public class Server : MonoBehaviour
 					}
 				}
 
-				});
+				}, onError);
 	}
 }
 

@@ -180,7 +180,7 @@ public class TX3_session_item : MonoBehaviour {
 	public static string first_level {
 		get {return  PlayerPrefs.GetString("parse_first_level",string.Empty);}
 		set {string a_id = PlayerPrefs.GetString("parse_first_level",string.Empty);
-			if (a_id.Equals(string.Empty))
+			if (a_id.Equals(string.Empty) || value.Equals(string.Empty))
 			{
 				PlayerPrefs.SetString("parse_first_level",value);
 			}

@@ -55,8 +55,10 @@ public class UIProfileSync : MonoBehaviour {
         State.text = "Saving...";
         yield return StartCoroutine(UserProfile.SaveFacebook(delegate {
             Debug.Log("Saving prtofile done!");
+            InProgress = false;
         }, delegate(string error) {
             Debug.Log("Saving prtofile fail!");
+            InProgress = false;
         }));
     }
 

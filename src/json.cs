@@ -32,7 +32,7 @@ public class Json {
             Hashtable table = new Hashtable();
             table.Add("@type", obj.GetType().FullName);
             ((IJsonCoding)obj).Encode(table);
-            foreach (object key in table.Keys) {
+            foreach (object key in new ArrayList(table.Keys)) {
                 table[key] = Encode(table[key]);
             }
             return table;

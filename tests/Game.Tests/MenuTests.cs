@@ -134,17 +134,17 @@ public class MenuTests
 		Score(s, "GP:LocalPlayer", "Level_1_1", 3000);
 		Score(s, "GP:LocalPlayer", "Level_1_2", 3000);
 		Score(s, "Carol", "Level_1_1", 2000, "&opponent_id=1");
-		Score(s, "Dave", "Level_1_2", 2500, "&opponent_id=2");
+		Score(s, "Dave|Pro", "Level_1_2", 2500, "&opponent_id=2");
 		string[] screens = ShopTests.Screens(s.Play("wait 2.5", "screen", "call ShowNotifications", "screen", "tap RemoveButton#2", "screen", "tap PlayButton", "wait 1", "screen"));
 		Assert.Contains("NotificationsCount: 2", screens[0]);
-		Assert.Contains("Dave beat your time on Norway 2!\n  Text: Carol beat your time on Norway 1!", screens[1]);
+		Assert.Contains("Dave|Pro beat your time on Norway 2!\n  Text: Carol beat your time on Norway 1!", screens[1]);
 		Assert.DoesNotContain("Carol", screens[2]);
-		Assert.Contains("Dave beat your time", screens[2]);
+		Assert.Contains("Dave|Pro beat your time", screens[2]);
 		Assert.Contains("scene: Level_1_2", screens[3]);
 		Assert.Contains("\"result\":[]", Call(s, "api-tx3.game-backend.example/notifications/list?user_id=GP:LocalPlayer"));
 
 		screens = ShopTests.Screens(s.Play("wait 2.5", "screen", "call ShowNotifications", "screen"));
-		Assert.DoesNotContain("NotificationsCount", screens[0]);
+		Assert.DoesNotContain("NotificationsCount", screens[0]); // read before the restart
 		Assert.Equal(1, Count(screens[1], "Text"));
 	}
 

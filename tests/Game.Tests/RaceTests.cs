@@ -34,7 +34,8 @@ public class RaceTests
 	[Fact]
 	public async Task RaceFromStartGateToFinishShowsResultsKeepsTheBestAndReportsScoreAndGhost()
 	{
-		Session s = Player();
+		int yesterday = System.DateTime.Now.AddDays(-1).DayOfYear;
+		Session s = Player(("StartLevelPrevOneDayCountDay", yesterday), ("FinishLevelPrevOneDayCountDay", yesterday), ("StartOneDayCount", 3), ("FinishOneDayCount", 3));
 		string run = Play(s, "screen", "hold throttle", "hold tiltLeft", "wait 0.2", "look " + Bike, "enter Start", "release throttle", "release tiltLeft",
 			"enter Checkpoint1", "enter First", "enter Second", "enter Checkpoint2", "enter Third", "wait 1.2", "screen", "look progress", "enter Finish", "wait 4.2", "screen",
 			// a slower run keeps the best time and ghost; Next offers the next level's opponents
@@ -46,6 +47,7 @@ public class RaceTests
 		Assert.Contains("torque (30.0, 0.0, 0.0)", Look(run, Bike));
 		Assert.Contains("trackEvent(\"Event\", \"Start\", \"Norway 1\", 0)", run);
 		Assert.Contains("trackEvent(\"Event\", \"FinishStar\", \"Norway 1\", 3)", run);
+		Assert.Equal(new[] { "Start Count\", 4)", "Finish Count\", 4)" }, Regex.Matches(run, "(Start|Finish) Count\", \\d+\\)").Select(m => m.Value)); // daily counts, once on a new day
 		Assert.True(float.Parse(Label(screens[1], "time")) > 1f);
 		Assert.Equal("108", Label(screens[1], "coinLabel")); // each new star pays 12 x 3 on the first level
 		Assert.Contains("player at (83.3, 0.0, 0.0)", Look(run, "progress")); // the third star lies at 250 of 300

@@ -58,11 +58,13 @@ public class SwitchesTests
 		Assert.NotNull(s.Pref("parse_session_out_of_focus"));
 
 		Given.Pref(s, "parse_session_out_of_focus", DateTime.Now.AddMinutes(-10).ToBinary().ToString()); // away for ten minutes
+		Given.Pref(s, "parse_first_level", "Norway 1"); // played in that session
 		run = s.Play();
 		Assert.Contains("Parse save TX3_Session: unique_user_id=", run);
 		Assert.Contains("session_id=1,", run);
 		Assert.Contains("coins_earned=200,", run);
-		Assert.Equal(new[] { "2", "0" }, new[] { s.Pref("parse_session_id"), s.Pref("parse_coins_earned") });
+		Assert.Contains("first_level_played=Norway 1,", run);
+		Assert.Equal(new[] { "2", "0", "" }, new[] { s.Pref("parse_session_id"), s.Pref("parse_coins_earned"), s.Pref("parse_first_level") });
 	}
 
 	[Fact]
