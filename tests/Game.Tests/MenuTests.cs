@@ -144,7 +144,7 @@ public class MenuTests
 		Assert.Contains("\"result\":[]", Call(s, "api-tx3.game-backend.example/notifications/list?user_id=GP:LocalPlayer"));
 
 		screens = ShopTests.Screens(s.Play("wait 2.5", "screen", "call ShowNotifications", "screen"));
-		Assert.DoesNotContain("NotificationsCount", screens[0]); // read before the restart
+		Assert.DoesNotContain("NotificationsCount", screens[0]); // they were read before the restart, and stay read
 		Assert.Equal(1, Count(screens[1], "Text"));
 	}
 
