@@ -466,7 +466,7 @@ public class GSApp : MonoBehaviour
         // A config that contains '_' is used whole as the paint resource name, as in
         // BikePaints/Bike1_Default; a bare bike id asks GSBikePaint for that bike's default paint
         // name.
-        return Resources.Load("BikePaints/" + (components.Length > 1 ? bikeConfig : GSBikePaint.GetDefautlPaintNameForBike(bikeConfig)), typeof (GSBikePaint)) as GSBikePaint;
+        return Resources.Load("BikePaints/" + (components.Length > 1 ? bikeConfig : GSBikePaint.GetDefaultPaintNameForBike(bikeConfig)), typeof (GSBikePaint)) as GSBikePaint;
     }
 
     /// <summary>

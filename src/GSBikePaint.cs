@@ -47,20 +47,20 @@ public class GSBikePaint : MonoBehaviour
 		return paints;
 	}
 
-	public static GSBikePaint GetDefautlPaintForBike(GSBike bike)
+	public static GSBikePaint GetDefaultPaintForBike(GSBike bike)
 	{
-		return Resources.Load("BikePaints/" + GetDefautlPaintNameForBike(bike), typeof(GSBikePaint)) as GSBikePaint;
+		return Resources.Load("BikePaints/" + GetDefaultPaintNameForBike(bike), typeof(GSBikePaint)) as GSBikePaint;
 	}
 
-	public static string GetDefautlPaintNameForBike(GSBike bike)
+	public static string GetDefaultPaintNameForBike(GSBike bike)
 	{
-		return GetDefautlPaintNameForBike(bike.BikeType.ToString());
+		return GetDefaultPaintNameForBike(bike.BikeType.ToString());
 	}
 
 	/// <summary>
 	/// Takes a bare bike name: "Bike2" gives "Bike2_Default".
 	/// </summary>
-	public static string GetDefautlPaintNameForBike(string bikeName)
+	public static string GetDefaultPaintNameForBike(string bikeName)
 	{
 		return bikeName + "_Default";
 	}

@@ -260,7 +260,7 @@ public class UIBikeCustomize : MonoBehaviour {
 		_title.text = newBike.title;
 		if (selectedBike != null && selectedBike != newBike)
 		{
-			selectedPaint = GSBikePaint.GetDefautlPaintForBike(newBike);// теперь при выборе новой байки будет сбрасываться цвет на дефолтный
+			selectedPaint = GSBikePaint.GetDefaultPaintForBike(newBike);// теперь при выборе новой байки будет сбрасываться цвет на дефолтный
 		}
 		Messenger<string>.Invoke("BikeChanged", selectedPaint.gameObject.name);
 		selectedBike = newBike;
@@ -324,7 +324,7 @@ public class UIBikeCustomize : MonoBehaviour {
 
 		if (selectedPaint.gameObject.name.Split('_')[0] == selectedBike.gameObject.name)
 			return selectedPaint.gameObject.name;
-		else return GSBikePaint.GetDefautlPaintNameForBike(selectedBike);
+		else return GSBikePaint.GetDefaultPaintNameForBike(selectedBike);
 	}
 
 	void GetMoreCoins()
