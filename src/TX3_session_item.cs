@@ -30,19 +30,19 @@ public class TX3_session_item : MonoBehaviour {
 	
 	public static bool is_connected_to_fb {
 		get {return  PlayerPrefs.GetInt("parse_is_connected_to_fb",0)==1;}
-		set {PlayerPrefs.SetInt("parse_is_connected_to_fb",(value==true)?1:0);}
+		set {PlayerPrefs.SetInt("parse_is_connected_to_fb",value?1:0);}
 	}
 
 	
 	public static bool is_first_launch {
 		get {return  PlayerPrefs.GetInt("parse_is_first_launch",0)==1;}
-		set {PlayerPrefs.SetInt("parse_is_first_launch",(value==true)?1:0);}
+		set {PlayerPrefs.SetInt("parse_is_first_launch",value?1:0);}
 	}
 
 	
 	public static bool is_connected_to_gameCenter {
 		get {return  PlayerPrefs.GetInt("parse_is_connected_to_gameCenter",0)==1;}
-		set {PlayerPrefs.SetInt("parse_is_connected_to_gameCenter",(value==true)?1:0);}
+		set {PlayerPrefs.SetInt("parse_is_connected_to_gameCenter",value?1:0);}
 	}
 
 	
@@ -143,44 +143,38 @@ public class TX3_session_item : MonoBehaviour {
 	public static DateTime start_session {
 		get {
 			
-			string a_id = PlayerPrefs.GetString("parse_start_session",string.Empty);
-			if (a_id.Equals(string.Empty))
+			string stored = PlayerPrefs.GetString("parse_start_session",string.Empty);
+			if (stored.Equals(string.Empty))
 				return DateTime.FromBinary(0);
-			long xx = System.Convert.ToInt64(a_id);
-			DateTime xx2 = System.DateTime.FromBinary(xx);
-			return xx2;}
+			return System.DateTime.FromBinary(System.Convert.ToInt64(stored));}
 		set {PlayerPrefs.SetString("parse_start_session",value.ToBinary().ToString());}
 	}
 	
 	public static DateTime end_session {
 		get {
 			
-			string a_id = PlayerPrefs.GetString("parse_end_session",string.Empty);
-			if (a_id.Equals(string.Empty))
+			string stored = PlayerPrefs.GetString("parse_end_session",string.Empty);
+			if (stored.Equals(string.Empty))
 				return DateTime.FromBinary(0);
-			long xx = System.Convert.ToInt64(a_id);
-			DateTime xx2 = System.DateTime.FromBinary(xx);
-			return xx2;}
+			return System.DateTime.FromBinary(System.Convert.ToInt64(stored));}
 		set {PlayerPrefs.SetString("parse_end_session",value.ToBinary().ToString());}
 	}
 
 
 	public static DateTime session_out_of_focus {
 		get {
-			string a_id = PlayerPrefs.GetString("parse_session_out_of_focus",string.Empty);
-			if (a_id.Equals(string.Empty))
+			string stored = PlayerPrefs.GetString("parse_session_out_of_focus",string.Empty);
+			if (stored.Equals(string.Empty))
 				return DateTime.FromBinary(0);
-			long xx = System.Convert.ToInt64(a_id);
-			DateTime xx2 = System.DateTime.FromBinary(xx);
-			return xx2;}
+			return System.DateTime.FromBinary(System.Convert.ToInt64(stored));}
 		set {PlayerPrefs.SetString("parse_session_out_of_focus",value.ToBinary().ToString());}
 	}
 
 
 	public static string first_level {
 		get {return  PlayerPrefs.GetString("parse_first_level",string.Empty);}
-		set {string a_id = PlayerPrefs.GetString("parse_first_level",string.Empty);
-			if (a_id.Equals(string.Empty) || value.Equals(string.Empty))
+		set {string stored = PlayerPrefs.GetString("parse_first_level",string.Empty);
+			if (stored.Equals(string.Empty) || value.Equals(string.Empty))
 			{
 				PlayerPrefs.SetString("parse_first_level",value);
 			}
@@ -285,10 +279,10 @@ public class TX3_session_item : MonoBehaviour {
 			return;
 		}
 		
-		double dtimee = todaysDate.Subtract(endSession).TotalMinutes;
-		print ("^^^^^^^^^^^^ minutes from last focus is "+dtimee);
+		double minutesOutOfFocus = todaysDate.Subtract(endSession).TotalMinutes;
+		print ("^^^^^^^^^^^^ minutes from last focus is "+minutesOutOfFocus);
 		
-		if (dtimee>5)
+		if (minutesOutOfFocus>5)
 		{
 			finishSession ();
 		}
