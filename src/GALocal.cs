@@ -262,7 +262,7 @@ public static class GALocal
 		Dictionary<string,object> parameters = new Dictionary<string, object>{
 			{"ID", itemName}
 		};
-		FacebookAndroid.logEvent (categoryIAP, (double)itemPrice, parameters);
+		FacebookAndroid.logEvent (categoryIAP, itemPrice, parameters);
 		GaiBinding.TrackIap (transactionId, itemName, itemPrice, "TX3 COINS");
 	}
 
@@ -279,8 +279,7 @@ public static class GALocal
 	public static void setIAPLocation(Shops shop)
 	{
 
-		string temp = shop.ToString();
-		IAPLocation = temp;
+		IAPLocation = shop.ToString();
 		Debug.Log ("!!!!!!!!!!!set IAPLocation to " + IAPLocation);
 	}
 
@@ -337,7 +336,7 @@ public static class GALocal
 		{
 			if (day - prevDay > 7 || day - prevDay < 0)
 			{
-				GaiBinding.TrackEvent(categoryGeneral, "Start Count", "Start Count", (float)countStart);
+				GaiBinding.TrackEvent(categoryGeneral, "Start Count", "Start Count", countStart);
 				countStart = 0;
 				prevDay = day;
 			}
@@ -349,7 +348,7 @@ public static class GALocal
 		{
 			if (prevOneDayCountLevel != day)
 			{
-				GaiBinding.TrackEvent(categoryGeneral, "Start Count", "Start Count", (float)oneDayCount);
+				GaiBinding.TrackEvent(categoryGeneral, "Start Count", "Start Count", oneDayCount);
 				oneDayCount = 0;
 				prevOneDayCountLevel = day;
 			}
@@ -378,7 +377,7 @@ public static class GALocal
 		{
 			if (day - prevDay > 7 || day - prevDay < 0)
 			{
-				GaiBinding.TrackEvent(categoryGeneral, "Finish Count", "Finish Count", (float)countFinish);
+				GaiBinding.TrackEvent(categoryGeneral, "Finish Count", "Finish Count", countFinish);
 				countFinish = 0;
 				prevDay = day;
 			}
@@ -390,7 +389,7 @@ public static class GALocal
 		{
 			if (prevOneDayCountLevel != day)
 			{
-				GaiBinding.TrackEvent(categoryGeneral, "Finish Count", "Finish Count", (float)oneDayCount);
+				GaiBinding.TrackEvent(categoryGeneral, "Finish Count", "Finish Count", oneDayCount);
 				oneDayCount = 0;
 				prevOneDayCountLevel = day;
 			}
@@ -431,19 +430,19 @@ public static class GALocal
 	}
 	//track slow load data
 	//time for Load Score List
-	public static void LoadScoreTimer(string packageName,long miliseconds)
+	public static void LoadScoreTimer(string packageName,long milliseconds)
 	{
-		GaiBinding.TrackEvent(categoryTimer, "LoadScoreList", packageName, (int)miliseconds);
+		GaiBinding.TrackEvent(categoryTimer, "LoadScoreList", packageName, (int)milliseconds);
 	}
 	//time for LoadShadow
-	public static void LoadShadowTimer(string packageName,long miliseconds)
+	public static void LoadShadowTimer(string packageName,long milliseconds)
 	{
-		GaiBinding.TrackEvent(categoryTimer, "LoadShadow", packageName, (int)miliseconds);
+		GaiBinding.TrackEvent(categoryTimer, "LoadShadow", packageName, (int)milliseconds);
 	}
 	//time for LoadProfile
-	public static void LoadProfileTimer(long miliseconds)
+	public static void LoadProfileTimer(long milliseconds)
 	{
-		GaiBinding.TrackEvent(categoryTimer, "LoadProfile", "LoadProfile", (int)miliseconds);
+		GaiBinding.TrackEvent(categoryTimer, "LoadProfile", "LoadProfile", (int)milliseconds);
 	}
 
 	public static void FlurryClick(string label) 

@@ -28,14 +28,14 @@ public class GaiBinding
 		cls_Facade.CallStatic("endSession");
 	}
 	
-	public static void TrackEvent(string catagory, string action, string label, float eventValue)
+	public static void TrackEvent(string category, string action, string label, float eventValue)
 	{
-		cls_Facade.CallStatic("trackEvent", catagory, action, label, eventValue);
+		cls_Facade.CallStatic("trackEvent", category, action, label, eventValue);
 	}
 	
-	public static void TrackEvent(string catagory, string action, string label)
+	public static void TrackEvent(string category, string action, string label)
 	{
-		cls_Facade.CallStatic("trackEvent", catagory, action, label);
+		cls_Facade.CallStatic("trackEvent", category, action, label);
 	}
 
 	public static void TrackPage(string pageName)
@@ -43,9 +43,9 @@ public class GaiBinding
 		cls_Facade.CallStatic("trackPage", pageName);
 	}
 
-	public static void TrackIap(string transactionID, string itemName, float itemPrice, string ProdutCategory)
+	public static void TrackIap(string transactionID, string itemName, float itemPrice, string productCategory)
 	{
-		cls_Facade.CallStatic("trackIap", transactionID, itemName, itemPrice, ProdutCategory);
+		cls_Facade.CallStatic("trackIap", transactionID, itemName, itemPrice, productCategory);
 	}
 
 	public static void TrackFlurryEvent(string label, float eventValue)
