@@ -23,7 +23,7 @@ public class JsonNode {
 
 	public float GetFloat (string key)
 	{
-		return Convert.ToSingle (hash [key]); ;
+		return Convert.ToSingle (hash [key]);
 	}
 
 	public int GetInt (string key)

@@ -72,9 +72,8 @@ public static class Messenger<T> {
 	}
 
 	public static void Invoke (string eventType, T arg1) {
-		Action<T> d;
-		if (eventTable.TryGetValue(eventType, out d)) {
-			Action<T> callback = (Action<T>)d;
+		Action<T> callback;
+		if (eventTable.TryGetValue(eventType, out callback)) {
 			if (callback != null) {
 				callback(arg1);
 			}

@@ -38,6 +38,6 @@ public class Notification
 
     public static Notification Deserialize(string json)
     {
-        return new Notification((JsonNode)(System.Collections.Hashtable)MiniJSON.jsonDecode(json));
+        return new Notification((System.Collections.Hashtable)MiniJSON.jsonDecode(json));
     }
 }

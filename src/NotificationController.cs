@@ -22,7 +22,7 @@ public static class NotificationController
 
                 foreach(string notificationJson in notificationJsons)
                 {
-                    notifications.Add(new Notification((JsonNode)notificationJson.hashtableFromJson()));
+                    notifications.Add(new Notification(notificationJson.hashtableFromJson()));
                     if (notifications[notifications.Count - 1].isNew) newCount++;
                 }
 

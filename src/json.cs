@@ -48,8 +48,8 @@ public class Json {
         if (obj is IList) {
             IList list = (IList)obj;
             ArrayList jsonList = new ArrayList();
-            foreach (object key in list) {
-                jsonList.Add(Encode(key));
+            foreach (object item in list) {
+                jsonList.Add(Encode(item));
             }
             return jsonList;
         }
