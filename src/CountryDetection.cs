@@ -205,8 +205,7 @@ public class CountryDetection : MonoBehaviour
 			// Same scheme for latitude, starting 11 characters past its key.
 			lpos = www.text.IndexOf("latitude")+8+3;
 			llen = www.text.IndexOf(',', lpos)-1;
-			string latTxt = www.text.Substring(lpos, llen-lpos);
-			if (!float.TryParse(latTxt, NumberStyles.Any, CultureInfo.InvariantCulture, out lat)) lat = 0;
+			if (!float.TryParse(www.text.Substring(lpos, llen-lpos), NumberStyles.Any, CultureInfo.InvariantCulture, out lat)) lat = 0;
 		} else {
 			// An error or a timeout marks the location as unknown.
 			countryCode = "XX";

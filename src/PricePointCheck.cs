@@ -40,16 +40,16 @@ public class PricePointCheck : MonoBehaviour
 	void parseResponse(string ServerAnswer)
 	{
 			
-	string[] temp  = ServerAnswer.Split('*');
+	string[] pairs  = ServerAnswer.Split('*');
 	string country = PlayerPrefs.GetString("CountryCode", "XX");
-	for(int i=0; i < temp.Length;i++)
+	for(int i=0; i < pairs.Length;i++)
 	{
 	
-		string[] countries = temp[i].Split('+');
+		string[] pair = pairs[i].Split('+');
 		
-		if(countries[0].Equals(country) || countries[0].Equals("ALL"))
+		if(pair[0].Equals(country) || pair[0].Equals("ALL"))
 		{
-		isHighPrice = countries[1].Equals("HIGH");		//so this means that if it returns low that we'll make sure isHighPrice bool is false
+		isHighPrice = pair[1].Equals("HIGH");		//so this means that if it returns low that we'll make sure isHighPrice bool is false
 		PlayerPrefs.SetInt("IS_HIGH", 1);
 		PlayerPrefs.Save();
 		break;

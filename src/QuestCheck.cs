@@ -12,11 +12,11 @@ public class QuestCheck : MonoBehaviour
 	public void Awake ()
 	{
 		useGUILayout = false;
-		StartCoroutine("getQueest");
+		StartCoroutine("getQuest");
 
 	}
 	
-	private IEnumerator getQueest()
+	private IEnumerator getQuest()
 	{
 	//returns the current time to make a new url everytime to get the most up to date info
 	long currentTime = System.DateTime.Now.ToFileTime ();

@@ -67,11 +67,11 @@ public class Server : MonoBehaviour
 		var builder = new StringBuilder( new System.Uri( uri, path ).AbsoluteUri, 255 );
 		if ( args != null )
 		{
-			var delimeter = "?";
+			var delimiter = "?";
 			foreach ( var key in args.AllKeys )
 			{
-				builder.AppendFormat( "{0}{1}={2}", delimeter, key, System.Uri.EscapeUriString( System.Convert.ToString( args[key] ) ) );
-				delimeter = "&";
+				builder.AppendFormat( "{0}{1}={2}", delimiter, key, System.Uri.EscapeUriString( System.Convert.ToString( args[key] ) ) );
+				delimiter = "&";
 			}
 		}
 		
@@ -548,12 +548,12 @@ public class Server : MonoBehaviour
 	static int loadingCount = 0;
 	static Queue<TextureItem> queue = new Queue<TextureItem>();
 	static Dictionary<string, TextureItem> materials = new Dictionary<string, TextureItem>();
-	public static void GetMaterial( Component comp, string url, bool cashed )
+	public static void GetMaterial( Component comp, string url, bool cached )
 	{
 		TextureItem item = null;
 		if( !materials.TryGetValue( url, out item ) )
 		{
-			item = new TextureItem( url, cashed );
+			item = new TextureItem( url, cached );
 			materials[url] = item;
 		}
 		
