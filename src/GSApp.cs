@@ -173,7 +173,7 @@ public class GSApp : MonoBehaviour
                 return true;
             }
             
-            return PlayerPrefs.GetInt("is_summer_sale", 0) == 1 ? true : false; 
+            return PlayerPrefs.GetInt("is_summer_sale", 0) == 1; 
         }
         set { PlayerPrefs.SetInt("is_summer_sale", value ? 1 : 0); }
     }
@@ -192,7 +192,7 @@ public class GSApp : MonoBehaviour
                 return true;
             }
 
-            return PlayerPrefs.GetInt("is_after_summer_sale", 0) == 1 ? true : false;
+            return PlayerPrefs.GetInt("is_after_summer_sale", 0) == 1;
         }
         set { PlayerPrefs.SetInt("is_after_summer_sale", value ? 1 : 0); }
     }
@@ -763,9 +763,9 @@ public class GSApp : MonoBehaviour
         get
         {
 
-            // An empty stored bike falls back to the same literal as _defaultBike.
+            // An empty stored bike falls back to _defaultBike.
             if (string.IsNullOrEmpty(UserProfile.CurrentBike))
-                return "Bike1_Default";
+                return _defaultBike;
             return UserProfile.CurrentBike;
         }
         set

@@ -13,13 +13,13 @@ public class GSInitializer : MonoBehaviour {
 
     private void SetDefaultSettings()
     {
-	    if (!PlayerPrefs.HasKey("FirstTimeLaunch"))
+	    if (!PlayerPrefs.HasKey(Const.FirstTimeLaunch))
 	    {
             UserPrefs.Set(UserPrefs.Options.LargeButton, true);
 
             UserPrefs.Set(UserPrefs.Options.Accelerometer, true);
 
-            PlayerPrefs.SetInt("FirstTimeLaunch", 1);
+            PlayerPrefs.SetInt(Const.FirstTimeLaunch, 1);
 	    }
     }
 

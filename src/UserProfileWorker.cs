@@ -24,7 +24,7 @@ public class UserProfileWorker : MonoBehaviour {
         isSaving = true;
         while (pending > 0.0f) {
             yield return new WaitForSeconds(PENDING_TIME);
-            pending -= 1.0f;
+            pending -= PENDING_TIME;
         }
         isSaving = false;
     }
