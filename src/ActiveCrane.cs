@@ -6,16 +6,16 @@ public class ActiveCrane : MonoBehaviour {
 	public Transform arrowTrans;
 	public Transform basaTrans;
 
-	private bool _sartCrane;
+	private bool _startCrane;
 	public bool StarterCrane{ 
-		get{return _sartCrane;} 
-		set{_sartCrane=value;}
+		get{return _startCrane;} 
+		set{_startCrane=value;}
 	}
 		
 	// Use this for initialization
 	void Start () {
 		useGUILayout = false;
-		_sartCrane=false;
+		_startCrane=false;
 	}
 	
 	IEnumerator CraneMove () {
@@ -54,9 +54,9 @@ public class ActiveCrane : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if(_sartCrane){
+		if(_startCrane){
 			StartCoroutine(CraneMove());
-			_sartCrane=false;
+			_startCrane=false;
 		}
 	}
 }

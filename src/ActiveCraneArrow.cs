@@ -6,20 +6,20 @@ public class ActiveCraneArrow : MonoBehaviour {
 	public Transform arrowTrans;
 	private float angle;
 	
-	private bool _sartCraneDown;
-	private bool _sartCraneUp;
+	private bool _startCraneDown;
+	private bool _startCraneUp;
 	
-	private bool _sartCrane;
+	private bool _startCrane;
 	public bool StarterCrane{ 
-		get{return _sartCrane;} 
-		set{_sartCrane=value;}
+		get{return _startCrane;} 
+		set{_startCrane=value;}
 	}
 	// Use this for initialization
 	void Start () {
 		useGUILayout = false;
-		_sartCrane=false;
-		_sartCraneDown=false;
-		_sartCraneUp=false;
+		_startCrane=false;
+		_startCraneDown=false;
+		_startCraneUp=false;
 	}
 	
 	IEnumerator CraneDown () {
@@ -33,7 +33,7 @@ public class ActiveCraneArrow : MonoBehaviour {
 			yield return new WaitForFixedUpdate();
 		}
 		
-		_sartCraneUp=true;
+		_startCraneUp=true;
 	}
 	
 	IEnumerator CraneUp () {
@@ -47,31 +47,31 @@ public class ActiveCraneArrow : MonoBehaviour {
 			yield return new WaitForFixedUpdate();
 		}
 		
-		_sartCraneDown=true;
+		_startCraneDown=true;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		
-		if(_sartCrane){
+		if(_startCrane){
 			if(arrowTrans.eulerAngles.x>70){
 				angle=0;
-				_sartCraneDown=true;
+				_startCraneDown=true;
 			} else {
 				angle=35;
-				_sartCraneUp=true;
+				_startCraneUp=true;
 			}
-			_sartCrane=false;
+			_startCrane=false;
 		}
 		
-		if(_sartCraneDown){
+		if(_startCraneDown){
 			StartCoroutine(CraneDown());
-			_sartCraneDown=false;
+			_startCraneDown=false;
 		}
 		
-		if(_sartCraneUp){
+		if(_startCraneUp){
 			StartCoroutine(CraneUp());
-			_sartCraneUp=false;
+			_startCraneUp=false;
 		}
 	}
 }

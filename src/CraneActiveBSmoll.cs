@@ -5,16 +5,16 @@ public class CraneActiveBSmoll : MonoBehaviour {
 	public Transform arrowTrans;
 	public Transform basaTrans;
 
-	private bool _sartCrane;
+	private bool _startCrane;
 	public bool StarterCrane{ 
-		get{return _sartCrane;} 
-		set{_sartCrane=value;}
+		get{return _startCrane;} 
+		set{_startCrane=value;}
 	}
 		
 	// Use this for initialization
 	void Start () {
 		useGUILayout = false;
-		_sartCrane=false;
+		_startCrane=false;
 	}
 	
 	IEnumerator CraneMove () {
@@ -56,9 +56,9 @@ public class CraneActiveBSmoll : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if(_sartCrane){
+		if(_startCrane){
 			StartCoroutine(CraneMove());
-			_sartCrane=false;
+			_startCrane=false;
 		}
 	}
 }

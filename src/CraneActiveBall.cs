@@ -7,16 +7,16 @@ public class CraneActiveBall : MonoBehaviour {
 	public Transform basaTrans;
 	public Transform craneBar;
 
-	private bool _sartCrane;
+	private bool _startCrane;
 	public bool StarterCrane{ 
-		get{return _sartCrane;} 
-		set{_sartCrane=value;}
+		get{return _startCrane;} 
+		set{_startCrane=value;}
 	}
 		
 	// Use this for initialization
 	void Start () {
 		useGUILayout = false;
-		_sartCrane=false;
+		_startCrane=false;
 	}
 	
 	IEnumerator CraneMove () {
@@ -68,9 +68,9 @@ public class CraneActiveBall : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if(_sartCrane){
+		if(_startCrane){
 			StartCoroutine(CraneMove());
-			_sartCrane=false;
+			_startCrane=false;
 		}
 	}
 }

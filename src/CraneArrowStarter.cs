@@ -15,9 +15,9 @@ public class CraneArrowStarter : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other){
 		if(_start){
-			foreach(GameObject tmp in activeCran){
+			foreach(GameObject crane in activeCran){
 				print("FORICH");
-				tmp.GetComponent<ActiveCraneArrow>().StarterCrane=true;
+				crane.GetComponent<ActiveCraneArrow>().StarterCrane=true;
 			}
 			_start=false;
 		}

@@ -15,8 +15,8 @@ public class CraneArrowStoper : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other){
 		if(_stop){
-			foreach(GameObject tmp in activeCran){
-				tmp.GetComponent<ActiveCraneArrow>().StopAllCoroutines();
+			foreach(GameObject crane in activeCran){
+				crane.GetComponent<ActiveCraneArrow>().StopAllCoroutines();
 			}
 			_stop=false;
 		}
