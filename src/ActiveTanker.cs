@@ -11,11 +11,11 @@ public class ActiveTanker : MonoBehaviour {
 	
 	private bool moveForward;
 	private bool moveBack;
-	private float rang;
+	private float distance;
 
 	// Use this for initialization
 	void Start () {
-		rang=0;
+		distance=0;
 		_start=false;
 		moveForward=false;
 		moveBack = false;
@@ -25,11 +25,11 @@ public class ActiveTanker : MonoBehaviour {
 		
 		
 
-		while(rang<100){
-			Vector3 tmp = transform.position;
-			tmp.x+=7*Time.fixedDeltaTime;
-			rang+=7*Time.fixedDeltaTime;
-			transform.position=tmp;
+		while(distance<100){
+			Vector3 position = transform.position;
+			position.x+=7*Time.fixedDeltaTime;
+			distance+=7*Time.fixedDeltaTime;
+			transform.position=position;
 			
 			yield return new WaitForFixedUpdate();
 		}
@@ -39,11 +39,11 @@ public class ActiveTanker : MonoBehaviour {
 	
 	IEnumerator MoveTankerBack () {
 		
-		while(rang>0){
-			Vector3 tmp = transform.position;
-			tmp.x-=7*Time.fixedDeltaTime;
-			rang-=7*Time.fixedDeltaTime;
-			transform.position=tmp;
+		while(distance>0){
+			Vector3 position = transform.position;
+			position.x-=7*Time.fixedDeltaTime;
+			distance-=7*Time.fixedDeltaTime;
+			transform.position=position;
 			
 			yield return new WaitForFixedUpdate();
 		}
@@ -59,12 +59,12 @@ public class ActiveTanker : MonoBehaviour {
 		}
 		
 		if(moveForward){
-			rang=0;
+			distance=0;
 			StartCoroutine(MoveTankerForward());
 			moveForward=false;
 		}
 		if(moveBack){
-			rang=100;
+			distance=100;
 			StartCoroutine(MoveTankerBack());
 			moveBack=false;
 		}

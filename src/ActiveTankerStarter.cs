@@ -14,8 +14,7 @@ public class ActiveTankerStarter : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other){
 		if(_start){
-			GameObject tmp=activeTanker;
-			tmp.GetComponent<ActiveTanker>().StarterTanker=true;
+			activeTanker.GetComponent<ActiveTanker>().StarterTanker=true;
 			_start=false;
 		}
 	}

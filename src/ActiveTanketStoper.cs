@@ -14,8 +14,7 @@ public class ActiveTanketStoper : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other){
 		if(_stop){
-		GameObject tmp=activeTanker;
-		tmp.GetComponent<ActiveTanker>().StopAllCoroutines();
+		activeTanker.GetComponent<ActiveTanker>().StopAllCoroutines();
 		_stop=false;
 		}
 	}
