@@ -9,7 +9,7 @@ public class ActiveNitrous : MonoBehaviour {
 	private Color[] saveColor;
 	private Light tmpLightFront;
 	private Light tmpLightBack;
-	private float timetr=5;
+	private float duration=5;
 
 	// Use this for initialization
 	void Start () {
@@ -21,10 +21,8 @@ public class ActiveNitrous : MonoBehaviour {
 			//Ускорение
 			savePower = bike.power;
 			savejumpPower = bike.jumpPower;
-			float power = savePower*1.5f;
-			float jumpPower = savejumpPower*1.2f;
-			bike.power=power;
-			bike.jumpPower=jumpPower;
+			bike.power=savePower*1.5f;
+			bike.jumpPower=savejumpPower*1.2f;
 			
 			
 			//Частицы
@@ -55,14 +53,14 @@ public class ActiveNitrous : MonoBehaviour {
 	
 	IEnumerator LifeNitro () {
 		
-		float tt = 0;
-		while(tt<timetr){
-			tt+=Time.fixedDeltaTime;
-			if(tt>timetr-1.0f){
+		float elapsed = 0;
+		while(elapsed<duration){
+			elapsed+=Time.fixedDeltaTime;
+			if(elapsed>duration-1.0f){
 					tmpLightFront.enabled=false;	
 					tmpLightBack.enabled=false;	
 				}
-				if(tt>timetr-0.5f){
+				if(elapsed>duration-0.5f){
 					tmpLightFront.enabled=true;	
 					tmpLightBack.enabled=true;	
 				}
