@@ -41,14 +41,14 @@ public class GSBonus : MonoBehaviour {
 	}
 
 	protected void OnBecameVisible(){
-		StartCoroutine(animaete());
+		StartCoroutine(animate());
 	}
 
 	protected void OnBecameInvisible(){
 		StopAllCoroutines();
 	}
 
-	private IEnumerator animaete(){
+	private IEnumerator animate(){
 		while (true){
 			_transform.position = origin + new Vector3(0, Mathf.Sin(Time.time * 2) * 0.3f, 0);
 			_transform.eulerAngles = new Vector3(0, Time.time * 50, 0);

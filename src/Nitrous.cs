@@ -11,7 +11,7 @@ public class Nitrous : MonoBehaviour {
 	protected void Start(){
 		_transform = transform;
 		origin = _transform.position;
-		StartCoroutine (animaete());
+		StartCoroutine (animate());
 	}
 	
 	protected void OnTriggerEnter(Collider coll){
@@ -28,7 +28,7 @@ public class Nitrous : MonoBehaviour {
 		}
 	}
 	
-	private IEnumerator animaete(){
+	private IEnumerator animate(){
 		while(true){
 			_transform.position = origin + new Vector3(0,Mathf.Sin( Time.time * 2 )*0.3f,0);
 			_transform.eulerAngles = new Vector3(0,Time.time*300, 0);
