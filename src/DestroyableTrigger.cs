@@ -10,7 +10,7 @@ public class DestroyableTrigger : MonoBehaviour
 	
 	protected void OnTriggerEnter( Collider coll ) 
 	{
-		if( coll.gameObject.layer != 17 && target ) 
+		if( coll.gameObject.layer != Const.BikeTrigger && target ) 
 		{
 			print( "OnTriggerEnter" );
 			target.StartCoroutine( "Die" );

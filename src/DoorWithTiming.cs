@@ -36,7 +36,7 @@ public class DoorWithTiming : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if(other.gameObject.layer == 17)
+		if(other.gameObject.layer == Const.BikeTrigger)
 		{
 			RendererObject.material = ActiveMaterial;
 			// Stops any move in progress, and its closing sound, so opening and closing never fight over the door.
@@ -50,7 +50,7 @@ public class DoorWithTiming : MonoBehaviour
 
 	private void OnTriggerExit(Collider other)
 	{
-		if(other.gameObject.layer == 17)
+		if(other.gameObject.layer == Const.BikeTrigger)
 		{
 			RendererObject.material = InactiveMaterial;
 			StopAllCoroutines();

@@ -35,7 +35,7 @@ public class GSStartPoint : MonoBehaviour {
 	}
 
 	protected void OnTriggerEnter(Collider coll) {
-		if (!IsPassing && coll.gameObject.layer == 17) {
+		if (!IsPassing && coll.gameObject.layer == Const.BikeTrigger) {
 			SfxQueue.PlayClipAtPoint(clips, transform.position);
 			Messenger<GSStartPoint>.Invoke ("StartPoint", this);
 			IsPassing = true;

@@ -28,7 +28,7 @@ public class GSWater : MonoBehaviour {
 	}
 
 	protected void OnTriggerEnter(Collider coll) {
-		if (coll.gameObject.layer != 17) {
+		if (coll.gameObject.layer != Const.BikeTrigger) {
 			var splash = splashSource.particleSystem.Clone();
 			splash.transform.position = coll.transform.position;
 			

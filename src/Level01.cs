@@ -13,14 +13,14 @@ public class Activator : MonoBehaviour
 	{
 		useGUILayout = false;
 		// Forced to layer 16 at start, whatever the scene sets.
-		gameObject.layer = 16;
+		gameObject.layer = Const.Activator;
 	}
 	
 	protected void OnTriggerEnter( Collider coll ) 
 	{
 		// Layer 17 objects are ignored. Anything else sends Activate, which Breakable, Motor and
 		// ConstrantTimer handle, and removes the activator so it fires only once.
-		if( coll.gameObject.layer != 17 )	
+		if( coll.gameObject.layer != Const.BikeTrigger )	
 		{
 			if( target ) target.SendMessage( "Activate", SendMessageOptions.DontRequireReceiver );
 			Destroy( gameObject );

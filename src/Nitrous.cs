@@ -15,7 +15,7 @@ public class Nitrous : MonoBehaviour {
 	}
 	
 	protected void OnTriggerEnter(Collider coll){
-		if(coll.gameObject.layer == 17){
+		if(coll.gameObject.layer == Const.BikeTrigger){
 			GSBike bike = ComponentUtils.GetParentComponent<GSBike>(coll);
 			if(bike){
 				bike.gameObject.AddComponent<ActiveNitrous>();

@@ -5,7 +5,7 @@ public class StartCar : MonoBehaviour {
 	public CarActive[] cars;
 	
 	void OnTriggerEnter(Collider other){
-		if(cars.Length > 0 && other.gameObject.layer!=10){
+		if(cars.Length > 0 && other.gameObject.layer!=Const.Land){
 			foreach(CarActive car in cars){
 				car.Starter=true;
 			} 

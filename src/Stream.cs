@@ -42,6 +42,6 @@ public class Stream : MonoBehaviour
 		}
 	}
 	
-	protected void OnTriggerEnter( Collider coll ) { if( coll.gameObject.layer != 17 ) colliders.Add( coll ); }
-	protected void OnTriggerExit( Collider coll ) { if( coll.gameObject.layer != 17 ) colliders.Remove( coll ); }
+	protected void OnTriggerEnter( Collider coll ) { if( coll.gameObject.layer != Const.BikeTrigger ) colliders.Add( coll ); }
+	protected void OnTriggerExit( Collider coll ) { if( coll.gameObject.layer != Const.BikeTrigger ) colliders.Remove( coll ); }
 }
