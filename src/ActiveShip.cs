@@ -15,13 +15,13 @@ public class ActiveShip : MonoBehaviour {
 	}
 	
 	IEnumerator ShipMove () {
-		int x = dir;
+		int direction = dir;
 		float timer = 0;
 		
 		
 		while(true){
 			Vector3 shipPos = _transform.position;
-			shipPos.x-=x*5*Time.fixedDeltaTime;
+			shipPos.x-=direction*5*Time.fixedDeltaTime;
 			_transform.position=shipPos;
 			timer+=Time.fixedDeltaTime;
 			if(timer>1.8f){
@@ -30,7 +30,7 @@ public class ActiveShip : MonoBehaviour {
 					yield return new WaitForFixedUpdate();
 				}
 				timer=0;
-				x*=-1;
+				direction*=-1;
 			}
 			yield return new WaitForFixedUpdate();
 		}

@@ -25,18 +25,17 @@ public class CarActive : MonoBehaviour {
 	void Update () {
 		if(!_starter) return;
 		
-		Vector3 tmpPos=_transform.position;
+		Vector3 position=_transform.position;
 		if(stopPoint){
-			if(stopPoint.position.z>tmpPos.z) return;
+			if(stopPoint.position.z>position.z) return;
 		}
 		
-		if( tmpPos.z < 0.0f ){
+		if( position.z < 0.0f ){
 			Destroy(this.gameObject, 1);
 		}
 		
-		Vector3 pos = _transform.position;
-		Vector3 dir = pos+0.1f*_transform.forward;
-		dir.z+=carSpeed*Time.deltaTime;
-		_transform.position=dir ;
+		Vector3 newPosition = _transform.position+0.1f*_transform.forward;
+		newPosition.z+=carSpeed*Time.deltaTime;
+		_transform.position=newPosition ;
 	}
 }

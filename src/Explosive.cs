@@ -46,7 +46,7 @@ public class Explosive : MonoBehaviour
 	/// <summary>
 	/// Makes sure a chain message explodes this object at most once.
 	/// </summary>
-	bool failed;
+	bool fallen;
 
 	protected void Start()
 	{
@@ -69,9 +69,9 @@ public class Explosive : MonoBehaviour
 	/// </summary>
 	protected IEnumerator Fall()
 	{
-		if( !failed )
+		if( !fallen )
 		{
-			failed = true;
+			fallen = true;
 			yield return new WaitForSeconds( Random.Range( 0.4f, 1 ) );
 			Explode();
 		}

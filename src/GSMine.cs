@@ -23,9 +23,9 @@ public class GSMine : MonoBehaviour {
         coll.SendMessageUpwards( "Die", SendMessageOptions.DontRequireReceiver );
         
         var colliders = Physics.OverlapSphere( transform.position, 8 );
-        foreach ( var coll2 in colliders ) {
-            if ( coll2.attachedRigidbody ) {
-                coll2.attachedRigidbody.AddExplosionForce( 500, transform.position, 8 );
+        foreach ( var nearby in colliders ) {
+            if ( nearby.attachedRigidbody ) {
+                nearby.attachedRigidbody.AddExplosionForce( 500, transform.position, 8 );
             }
         }
 

@@ -36,22 +36,22 @@ public class RumpTrigger : MonoBehaviour
 	/// </summary>
 	private IEnumerator ActiveArm()
 	{
-		float tmp = 1f;
+		float speed = 1f;
 
-		float lim = 0f;
+		float elapsed = 0f;
 
 		// 주먹 좌표체의 현재 회전각
 		Vector3 armEulerAngles = _armTrans.eulerAngles;
 
 		// 누적 시간이 0.58보다 작은 동안:
-		while (lim < 0.58f)
+		while (elapsed < 0.58f)
 		{
 			// '주먹 좌표체의 Pitch(x축) 회전각' = '위쪽으로 진행했을 현재 회전각'
-			armEulerAngles.x -= 150f * tmp * Time.fixedDeltaTime;
+			armEulerAngles.x -= 150f * speed * Time.fixedDeltaTime;
 
 			// With a 0.02 step, the loop runs about 29 times at 3 degrees each, turning roughly 87
 			// degrees.
-			lim += tmp * Time.fixedDeltaTime;
+			elapsed += speed * Time.fixedDeltaTime;
 
 			// 주먹 좌표체를 Pitch 방향으로 회전
 			_armTrans.eulerAngles = armEulerAngles;

@@ -19,12 +19,12 @@ public class WakeUp : MonoBehaviour
 	
 	protected void OnTriggerEnter( Collider collider ) 
 	{ 
-		foreach( Rigidbody r in rig ) 
+		foreach( Rigidbody body in rig ) 
 		{ 
-			if( r )
+			if( body )
 			{
-				r.useGravity = true;
-				r.WakeUp(); 
+				body.useGravity = true;
+				body.WakeUp(); 
 			}
 		}
 		
