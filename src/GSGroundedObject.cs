@@ -19,21 +19,21 @@ public class GSGroundedObject : MonoBehaviour {
 		
 		
 		var minimalDistance = 1e7f;
-		var rh = new RaycastHit();
+		var nearestHit = new RaycastHit();
 		foreach (var hit in Physics.RaycastAll(origin, Vector3.down)){
 			if (!hit.collider.isTrigger){
 				var distance = (origin - hit.point).magnitude;
 				if (distance < minimalDistance){
 					minimalDistance = distance;
-					rh = hit;
+					nearestHit = hit;
 				}
 			}
 		}
 		
 		if (minimalDistance < 1e7f){
-			transform.position = rh.point;
+			transform.position = nearestHit.point;
 			if (rotate){
-				transform.rotation = Quaternion.LookRotation(rh.normal, Vector3.right);
+				transform.rotation = Quaternion.LookRotation(nearestHit.normal, Vector3.right);
 			}
 		}
 	}

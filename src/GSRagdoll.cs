@@ -37,9 +37,9 @@ public class GSRagdoll : MonoBehaviour {
             if ( rootPaths.TryGetValue( key, out value ) ) {
                 child.position = value.position;
                 child.rotation = value.rotation;
-                var rigidbody2 = child.rigidbody;
-                if ( rigidbody2 ) {
-                    rigidbody2.velocity = body.GetPointVelocity( child.position );
+                var childBody = child.rigidbody;
+                if ( childBody ) {
+                    childBody.velocity = body.GetPointVelocity( child.position );
                 }
             }
         }

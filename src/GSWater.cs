@@ -23,8 +23,8 @@ public class GSWater : MonoBehaviour {
 
 	public void LateUpdate() {
 		var pos = _transform.position;
-		var speed = new Vector2(-pos.x, -pos.z);
-		material.mainTextureOffset = speed / textureScale;
+		var offset = new Vector2(-pos.x, -pos.z);
+		material.mainTextureOffset = offset / textureScale;
 	}
 
 	protected void OnTriggerEnter(Collider coll) {
