@@ -118,7 +118,7 @@ public class GSFrame {
         MemoryStream ms = new MemoryStream( 20000 );
         BinaryWriter writer = new BinaryWriter( ms );
 
-        writer.Write( (int)frames.Length );
+        writer.Write( frames.Length );
 
         foreach ( var frame in frames ) {
             frame.Write( writer );

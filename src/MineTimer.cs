@@ -22,7 +22,7 @@ public class MineTimer : MonoBehaviour {
 		Destroy(collider);
 		
 		//Объект взрыва
-		Transform exp = (Transform)ComponentUtils.Clone<Transform>(explosionSource);
+		Transform exp = ComponentUtils.Clone<Transform>(explosionSource);
 		exp.transform.position=transform.position;
 		
 		//Звук взрыва
