@@ -9,7 +9,7 @@ public class UIThreeSec : MonoBehaviour {
 
     private bool shown;
     private Transform _transform;
-    private float defaulfAlpha;
+    private float defaultAlpha;
     private Vector3 defaultScale;
 
     protected void Awake() {
@@ -41,7 +41,7 @@ public class UIThreeSec : MonoBehaviour {
             shown = false;
             break;
         }
-        defaulfAlpha = glow.alpha;
+        defaultAlpha = glow.alpha;
         defaultScale = glow.transform.localScale;
     }
 
@@ -54,7 +54,7 @@ public class UIThreeSec : MonoBehaviour {
     }
 
     protected void OnDisable() {
-        glow.alpha = defaulfAlpha;
+        glow.alpha = defaultAlpha;
         glow.transform.localScale = defaultScale;
         gameObject.transform.localScale = Vector3.one;
     }
@@ -80,13 +80,13 @@ public class UIThreeSec : MonoBehaviour {
         float time = 0;
         while (time < dur) {
             time += Time.deltaTime;
-            glow.alpha = Mathf.Lerp(start*defaulfAlpha, end*defaulfAlpha, time / dur);
+            glow.alpha = Mathf.Lerp(start*defaultAlpha, end*defaultAlpha, time / dur);
             glow.transform.localScale = defaultScale * Mathf.Lerp(start, end, time / dur);
 
             _transform.localScale = Vector3.one * Mathf.Lerp(start, end, time / dur);
             yield return null;
         }
-        glow.alpha = Mathf.Lerp(start*defaulfAlpha, end*defaulfAlpha, 1.0f);
+        glow.alpha = Mathf.Lerp(start*defaultAlpha, end*defaultAlpha, 1.0f);
         glow.transform.localScale = defaultScale * Mathf.Lerp(start, end, 1.0f);
     }
 }
