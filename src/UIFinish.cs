@@ -140,10 +140,10 @@ public class UIFinish : MonoBehaviour
 
         foreach (UISlicedSprite star in stars)
         {
-            star.spriteName = "star_no";
+            star.spriteName = Const.StarOff;
         }
 
-        cup.spriteName = "cup_no";
+        cup.spriteName = Const.CupOff;
 
         yield return StartCoroutine(animateState());
 
@@ -194,19 +194,19 @@ public class UIFinish : MonoBehaviour
     {
         if ((GSRideController.instance.distanceBonus & GSBonusPositions.First) == GSBonusPositions.First)
         {
-            stars[0].spriteName = "star_yes";
+            stars[0].spriteName = Const.StarOn;
 
             PlayServicesEvents.increaseCollectStart();
             yield return new WaitForSeconds(0.33f);
         }
         else
         {
-            stars[0].spriteName = "star_no";
+            stars[0].spriteName = Const.StarOff;
         }
 
         if ((GSRideController.instance.distanceBonus & GSBonusPositions.Second) == GSBonusPositions.Second)
         {
-            stars[1].spriteName = "star_yes";
+            stars[1].spriteName = Const.StarOn;
 
             PlayServicesEvents.increaseCollectStart();
 
@@ -214,12 +214,12 @@ public class UIFinish : MonoBehaviour
         }
         else
         {
-            stars[1].spriteName = "star_no";
+            stars[1].spriteName = Const.StarOff;
         }
 
         if ((GSRideController.instance.distanceBonus & GSBonusPositions.Third) == GSBonusPositions.Third)
         {
-            stars[2].spriteName = "star_yes";
+            stars[2].spriteName = Const.StarOn;
 
             PlayServicesEvents.increaseCollectStart();
 
@@ -227,12 +227,12 @@ public class UIFinish : MonoBehaviour
         }
         else
         {
-            stars[2].spriteName = "star_no";
+            stars[2].spriteName = Const.StarOff;
         }
 
         if (GSRideController.instance.distanceClear)
         {
-            cup.spriteName = "cup_on";
+            cup.spriteName = Const.CupOn;
             yield return new WaitForSeconds(0.33f);
         }
     }

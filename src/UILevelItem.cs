@@ -30,25 +30,25 @@ public class UILevelItem : MonoBehaviour {
 			points.text = "-";
 		}
         if (info.Stars.IsSet(GSBonusPositions.First)) {
-            stars[0].spriteName = "star_yes";
+            stars[0].spriteName = Const.StarOn;
         } else {
-            stars[0].spriteName = "star_no";
+            stars[0].spriteName = Const.StarOff;
         }
         if (info.Stars.IsSet(GSBonusPositions.Second)) {
-            stars[1].spriteName = "star_yes";
+            stars[1].spriteName = Const.StarOn;
         } else {
-            stars[1].spriteName = "star_no";
+            stars[1].spriteName = Const.StarOff;
         }
         if (info.Stars.IsSet(GSBonusPositions.Third)) {
-            stars[2].spriteName = "star_yes";
+            stars[2].spriteName = Const.StarOn;
         } else {
-            stars[2].spriteName = "star_no";
+            stars[2].spriteName = Const.StarOff;
         }
 		background.color = info.package.packageColor;
         if (info.IsClearVictory) {
-            cup.spriteName = "cup_on";
+            cup.spriteName = Const.CupOn;
         } else {
-            cup.spriteName = "cup_no";
+            cup.spriteName = Const.CupOff;
         }
         if (!info.IsBought) {
             locking.gameObject.SetActive(true);
