@@ -60,7 +60,7 @@ public class UIFinish : MonoBehaviour
         {
             rank.text = string.Empty;
         }
-        if (info.time < 300)
+        if (info.time < Clamper.MaxTime)
         {
             Server.ReportScore(info, UI.CurrentLevel.OpponentScore,
                                val =>
