@@ -527,9 +527,9 @@ public class UI : MonoBehaviour
 		this.fadeIn(callback);
 		if (sceneName == ProductInfo.Instance.mainScene)
 		{
-			Transform transform = Camera.main.transform;
-			transform.position = this.mainCameraPos.position;
-			transform.rotation = this.mainCameraPos.rotation;
+			Transform cameraTrans = Camera.main.transform;
+			cameraTrans.position = this.mainCameraPos.position;
+			cameraTrans.rotation = this.mainCameraPos.rotation;
 			this.ShowPanel(this.menu);
 		}
 		if (callback != null)
@@ -633,10 +633,10 @@ public class UI : MonoBehaviour
 			}
 			else if (GSApp.Moneys < unlockPrice)
 			{
-				UI.instance.Quest(Localizator.Get(LocalizatorStrings.GetMoreCoins), string.Format(Localizator.Get(LocalizatorStrings.UnlockMoreCoinsRequest), unlockPrice), delegate(bool res2)
+				UI.instance.Quest(Localizator.Get(LocalizatorStrings.GetMoreCoins), string.Format(Localizator.Get(LocalizatorStrings.UnlockMoreCoinsRequest), unlockPrice), delegate(bool res)
 				{
 					GALocal.FlurryEvent("Need more coins pop up", "level");
-					if (res2)
+					if (res)
 					{
 						GALocal.setIAPLocation(GALocal.Shops.ChooseLevelNoFunds);
 						UI.instance.GetMoreCoins();
