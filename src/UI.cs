@@ -189,8 +189,7 @@ public class UI : MonoBehaviour
 		{
 			this.ShowPanel(this.initialPanel);
 		}
-		int fail = PlayerPrefs.GetInt("GOOGLEPLAYSIGNINFAIL", 0);
-		if (fail <= 4 && !PlayGameServices.isSignedIn())
+		if (PlayerPrefs.GetInt("GOOGLEPLAYSIGNINFAIL", 0) <= 4 && !PlayGameServices.isSignedIn())
 		{
 			PlayGameServices.authenticate();
 		}
@@ -522,8 +521,7 @@ public class UI : MonoBehaviour
 		this.fadeOut(callback);
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
-		AsyncOperation loading = Application.LoadLevelAsync(sceneName);
-		yield return loading;
+		yield return Application.LoadLevelAsync(sceneName);
 		this.fadeIn(callback);
 		if (sceneName == ProductInfo.Instance.mainScene)
 		{
@@ -571,8 +569,7 @@ public class UI : MonoBehaviour
 			int nextIndex = current.index + 1;
 			if (package.levels.Length > nextIndex)
 			{
-				LevelInfo info = package.levels[nextIndex];
-				this.CheckLevel(info);
+				this.CheckLevel(package.levels[nextIndex]);
 			}
 			else
 			{
@@ -776,8 +773,7 @@ public class UI : MonoBehaviour
 	public void RateNow()
 	{
 		GSApp.HasEverRated = true;
-		string fullVersionUrl = ProductInfo.Instance.GetFullVersionUrl();
-		Application.OpenURL(fullVersionUrl);
+		Application.OpenURL(ProductInfo.Instance.GetFullVersionUrl());
 	}
 	public void SubscribeYoutube()
 	{
