@@ -107,8 +107,7 @@ public class UIFail : MonoBehaviour
     {
         Vector3 offset = new Vector3(3, 2, 0);
 
-        Camera mainCamera = Camera.main;
-        Transform cameraTransform = mainCamera.transform;
+        Transform cameraTransform = Camera.main.transform;
         Quaternion rot = Quaternion.AngleAxis(25, Vector3.up);
 
         while (cameraTransform && target)

@@ -63,10 +63,9 @@ public class UIGame : MonoBehaviour, IGSInput {
         GALocal.lastEvent = "During game";
         AdMob.HideBanner();
         AdMob.PrepareFullscreenBanner();
-        Transform trans = LeftButtons;
         Vector3 scale = (UserPrefs.Get(UserPrefs.Options.LargeButton)) ? Vector3.one * 1.25f : Vector3.one;
         RightButtons.localScale = scale;
-        trans.localScale = scale;
+        LeftButtons.localScale = scale;
         controller = GSRideController.instance;
         controller.input = this;
         coinLabel.text = controller.Coins.ToString();
