@@ -17,9 +17,9 @@ public class UIGarredexADPanel : MonoBehaviour {
     public void Init(string raw)
     {
         rawLink = raw;
-        StartCoroutine(C_LoadDoc(raw, rawraw => {
-            Debug.LogWarning(rawraw);
-            var splitted = ParseRawAdSettings(rawraw);
+        StartCoroutine(C_LoadDoc(raw, rawSettings => {
+            Debug.LogWarning(rawSettings);
+            var splitted = ParseRawAdSettings(rawSettings);
             if (splitted.Length == 3)
             {
                 link = splitted[1];
@@ -84,11 +84,11 @@ public class UIGarredexADPanel : MonoBehaviour {
     public void Close()
     {
         isShowing = false;
-        var val = PlayerPrefs.GetInt("ADS_LOCATION" + rawLink, 0);
-        val++;
-        if (val <= 3)
+        var closeCount = PlayerPrefs.GetInt("ADS_LOCATION" + rawLink, 0);
+        closeCount++;
+        if (closeCount <= 3)
         {
-            PlayerPrefs.SetInt("ADS_LOCATION" + rawLink, val);
+            PlayerPrefs.SetInt("ADS_LOCATION" + rawLink, closeCount);
         }
 
         PlayerPrefs.Save();
