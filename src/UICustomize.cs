@@ -104,10 +104,10 @@ public class UICustomize : MonoBehaviour
 								{									
 									UI.instance.Quest(Localizator.Get(LocalizatorStrings.GetMoreCoins),
                                              string.Format(Localizator.Get(LocalizatorStrings.UnlockMoreCoinsRequest), part.UnlockComponent.BuyoutPrice),
-                                             res2 =>
+                                             res =>
                                              {
 												GALocal.FlurryEvent("Need more coins pop up", "rider");
-											if (res2) 
+											if (res) 
 											{
 												GALocal.setIAPLocationNoFunds();
                                                  UI.instance.GetMoreCoins();
