@@ -11,10 +11,10 @@ public class BannerAdCheck : MonoBehaviour {
 	public void Awake() {
 
         useGUILayout = false;
-	    StartCoroutine("getChamAdCheck");
+	    StartCoroutine("getBannerAdCheck");
 		
 	}
-	IEnumerator getChamAdCheck() {
+	IEnumerator getBannerAdCheck() {
 		
 		long currentTime = DateTime.Now.ToFileTime();
 		string url = string.Format(serviceUrl+currentTime, string.Empty);
