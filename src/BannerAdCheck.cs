@@ -41,13 +41,13 @@ public class BannerAdCheck : MonoBehaviour {
 
         for (int i = 0; i < pairs.Length; i++)
         {
-            string[] lineTemp = pairs[i].Split('+');
+            string[] pair = pairs[i].Split('+');
 
-            if (lineTemp[0].Equals(country) || pairs.Length - 1 == i)
+            if (pair[0].Equals(country) || pairs.Length - 1 == i)
             {
 
-                print("^^^^^^^^^^^^^^^ i = " + i + " network = " + lineTemp[1]);
-                showDirectTap = lineTemp[1].Equals("startapp");
+                print("^^^^^^^^^^^^^^^ i = " + i + " network = " + pair[1]);
+                showDirectTap = pair[1].Equals("startapp");
                 break;
             }
         }

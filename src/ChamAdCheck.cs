@@ -43,11 +43,11 @@ public class ChamAdCheck : MonoBehaviour {
 
         for (int i = 0; i < pairs.Length; i++)
         {
-            string[] lineTemp = pairs[i].Split('+');
+            string[] pair = pairs[i].Split('+');
 
-            if (lineTemp[0].Equals(country) || pairs.Length - 1 == i)
+            if (pair[0].Equals(country) || pairs.Length - 1 == i)
             {
-                ShouldShowMagic = lineTemp[1].Equals("TRUE");
+                ShouldShowMagic = pair[1].Equals("TRUE");
                 
                 break;
             }

@@ -347,17 +347,17 @@ public class FullScreenAds : MonoBehaviour,IRevMobListener
 	{
 		print ("!!!!!!!!!!!!!!!!!!!!!!!! start ParseRespond");
 
-		string[] split1 = serverAnswer.Split ('*');
+		string[] entries = serverAnswer.Split ('*');
 
 
-		AdInfos = new AdInfo[split1.Length];
-		for (int i = 0; i < split1.Length; i++) {
+		AdInfos = new AdInfo[entries.Length];
+		for (int i = 0; i < entries.Length; i++) {
 			AdInfos[i]=new AdInfo();
-			string[] split2 = split1 [i].Split ('+');
-			AdInfos[i].SetCountry(split2[0]);
+			string[] fields = entries [i].Split ('+');
+			AdInfos[i].SetCountry(fields[0]);
 			string[] networksStr = new string[]{string.Empty,string.Empty,string.Empty,string.Empty};
-			for(int j=0;j<split2.Length-1;j++){
-				networksStr[j]=split2[j+1];
+			for(int j=0;j<fields.Length-1;j++){
+				networksStr[j]=fields[j+1];
 			}
 			AdInfos[i].SetNetworks(networksStr);
 		}

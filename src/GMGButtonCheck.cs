@@ -35,14 +35,14 @@ public class GMGButtonCheck : MonoBehaviour
 		
 		print(download.text);
 		string ServerAnswer = download.text;
-		string[] temp = ServerAnswer.Split('*');
+		string[] countries = ServerAnswer.Split('*');
 		
 		//the button is shown if the user's country code is on the list or the list contains "ALL"
 		string currentCountry = PlayerPrefs.GetString("CountryCode", "XX");
 		
-		for(int i=0; i < temp.Length;i++)
+		for(int i=0; i < countries.Length;i++)
 		{
-		if(temp[i].Equals(currentCountry)||temp[i].Equals("ALL")){
+		if(countries[i].Equals(currentCountry)||countries[i].Equals("ALL")){
 		shouldShowGMGButton = true;	
 		}
 		}		

@@ -47,11 +47,11 @@ public class GMGLinkCheck : MonoBehaviour
 	
 	for(int i=0; i < countries.Length;i++)
 	{
-		string[] temp = countries[i].Split('+');
+		string[] pair = countries[i].Split('+');
 		
-		if(temp.Length > 1 && (temp[0].Equals(currentCountry) || countries.Length-1 == i))
+		if(pair.Length > 1 && (pair[0].Equals(currentCountry) || countries.Length-1 == i))
 		{
-			GMG_LINK = temp[1];
+			GMG_LINK = pair[1];
 			break;
 		}
 	}

@@ -85,13 +85,13 @@ public class GalveTia : MonoBehaviour
         {
 			for (int i =0 ; i<pairs.Length; i++) 
             {
-				string[] lineTemp = pairs[i].Split('+');
+				string[] pair = pairs[i].Split('+');
 				
-				if(lineTemp.Length > 1 && (lineTemp[0].Equals(country) || (pairs.Length - 1== i) || lineTemp[0].Equals("ALL"))) 
+				if(pair.Length > 1 && (pair[0].Equals(country) || (pairs.Length - 1== i) || pair[0].Equals("ALL"))) 
                 {
-					print("^^^^^^^^^^^^ init galveTia "+lineTemp[1]);
+					print("^^^^^^^^^^^^ init galveTia "+pair[1]);
                     AdMob.SkipNextFocusCount = true;
-                    initAndShow(lineTemp[1]);
+                    initAndShow(pair[1]);
 					break;
 				}
 			}
@@ -100,11 +100,11 @@ public class GalveTia : MonoBehaviour
         {
 			for (int i =0 ; i<pairs.Length; i++) 
             {
-				string[] lineTemp = pairs[i].Split('+');
+				string[] pair = pairs[i].Split('+');
 				
-				if(lineTemp.Length > 1 && (lineTemp[0].Equals(country) || lineTemp[0].Equals("ALL"))) 
+				if(pair.Length > 1 && (pair[0].Equals(country) || pair[0].Equals("ALL"))) 
                 {
-					initAndShow(lineTemp[1]);
+					initAndShow(pair[1]);
 					break;
 				}
 			}

@@ -44,18 +44,18 @@ public class GoogleFeatureCheck : MonoBehaviour
 		void parseResponse(string ServerAnswer)
 		{
 		//the server answer contains a list of country codes, an entry with "ALL" applies to all countries
-		string[] temp  = ServerAnswer.Split('*');
+		string[] pairs  = ServerAnswer.Split('*');
 		
 		//gets the country code of the player
 		string country = PlayerPrefs.GetString("CountryCode", "XX");
-		for(int i=0; i < temp.Length;i++)
+		for(int i=0; i < pairs.Length;i++)
 		{
 		//if the user's country is on the list or the entry is "ALL"
-		string[] countries = temp[i].Split('+');
+		string[] pair = pairs[i].Split('+');
 			
-		if(countries[0].Equals(country) || countries[0].Equals("ALL"))
+		if(pair[0].Equals(country) || pair[0].Equals("ALL"))
 		{
-		isFeature = countries[1].Equals("TRUE");
+		isFeature = pair[1].Equals("TRUE");
 		break;
 		}
 		}
