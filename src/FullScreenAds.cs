@@ -54,7 +54,7 @@ public class FullScreenAds : MonoBehaviour,IRevMobListener
 	/// and showFullScreen only shows that network while it is true.
 	/// </summary>
 	static bool didAdmobLoad=false;
-	static bool didApplovingLoad = false;
+	static bool didAppLovinLoad = false;
 	static bool didFBLoad=false;
 
 	static bool didRevmobLoad = false;
@@ -217,7 +217,7 @@ public class FullScreenAds : MonoBehaviour,IRevMobListener
 		print("***************** loadAds next ad "+nextAd);
 		if (nextAd.Equals ("applovin")) {
 			print ("*************** loadAds load applovin");
-			didApplovingLoad = false;
+			didAppLovinLoad = false;
 			AppLovin.PreloadInterstitial ();
 		} else if (nextAd.Equals ("admob")) {
 			print ("!!!!!!!!!!!!!!!!!!!!!!!! loadAds load admob");
@@ -263,7 +263,7 @@ public class FullScreenAds : MonoBehaviour,IRevMobListener
 		}
 		print("************* showFullScreen current network "+nextAd);
 		if (nextAd.Equals ("applovin")) {
-			if (didApplovingLoad) {
+			if (didAppLovinLoad) {
 				print ("************** showFullScreen show applovin");
 				AppLovin.ShowInterstitial ();
 			} else {
@@ -392,14 +392,14 @@ public class FullScreenAds : MonoBehaviour,IRevMobListener
 		print ("*********** Applovin fullscreen "+ev);
 		if ( ev.Contains( "LOADINTERFAILED" ) )
 		{
-			didApplovingLoad = false;
+			didAppLovinLoad = false;
 		}
 		else if( ev.Contains( "LOADEDINTER" ) )
 		{
 			print("*********** Applovin fullscreen TRUE");
 			//Interstitial has finished loading
 			
-			didApplovingLoad = true;
+			didAppLovinLoad = true;
 		}
 	}
 	

@@ -36,7 +36,7 @@ public class VidoeCheck : MonoBehaviour
 
 	private bool _campaignsAvailable;
 	private static bool isFlurryAvailable=false;
-	private	static bool isSuperSoniceAvailable=false;
+	private	static bool isSupersonicAvailable=false;
 
 	public void Awake () 
 	{
@@ -102,7 +102,7 @@ public class VidoeCheck : MonoBehaviour
 		AdMob.SkipNextFocusCount=true;
 		print("!!!!!!!!!!!!! show video");
 
-		if(isSuperSoniceAvailable)
+		if(isSupersonicAvailable)
 		{
 			Supersonic.Agent.showRewardedVideo("DefaultRewardedVideo");
 		}
@@ -112,7 +112,7 @@ public class VidoeCheck : MonoBehaviour
 		}
 	}
 
-	void RewardedVideoAdRewardedEvent(SupersonicPlacement ssp)
+	void RewardedVideoAdRewardedEvent(SupersonicPlacement placement)
 	{
 		Debug.Log("********* RewardedVideoAdRewardedEvent ");
 		GSApp.Moneys += amount;
@@ -131,7 +131,7 @@ public class VidoeCheck : MonoBehaviour
 	void VideoAvailabilityChangedEvent(bool available) 
 	{
 		Debug.Log("********* VideoAvailabilityChangedEvent "+available);
-		isSuperSoniceAvailable=available;
+		isSupersonicAvailable=available;
 	}
 	
 	void OnApplicationPause(bool isPaused) 
