@@ -57,10 +57,10 @@ public static class GSAd
       if (rend)
         renderers.Add(rend);
 
-      // gs is the completion handler; it stores ids and drains the queue.
-      if (gr == null)
-        gr = gs;
-      getIds(gr);
+      // onIdsLoaded is the completion handler; it stores ids and drains the queue.
+      if (idsLoadedHandler == null)
+        idsLoadedHandler = onIdsLoaded;
+      getIds(idsLoadedHandler);
     }
 		else
 		{
@@ -91,11 +91,11 @@ public static class GSAd
     return sourceMaterial;
   }
 
-  private static Action<string[]> gr;
+  private static Action<string[]> idsLoadedHandler;
 
-  private static void gs(string[] ids2)
+  private static void onIdsLoaded(string[] loadedIds)
   {
-    ids = ids2;
+    ids = loadedIds;
     foreach (Renderer rend in renderers)
     {
       if (rend) 
