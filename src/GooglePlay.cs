@@ -98,10 +98,10 @@ public class GooglePlay : ISocialGameNetwork {
             Login();
             Social.leaderboardSignIn = false;
         }
-        else if (Social.achivmentsSignIn)
+        else if (Social.achievementsSignIn)
         {
             ShowAchievements();
-            Social.achivmentsSignIn = false;
+            Social.achievementsSignIn = false;
         }
 
         if (OnLoginSuccess != null)
@@ -134,7 +134,7 @@ public class GooglePlay : ISocialGameNetwork {
         }
         else
         {
-            Social.achivmentsSignIn = true;
+            Social.achievementsSignIn = true;
             PlayGameServices.authenticate();
 
         }

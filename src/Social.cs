@@ -7,7 +7,7 @@ public static class Social
 {
     public static bool questSignIn;
     public static bool leaderboardSignIn;
-    public static bool achivmentsSignIn;
+    public static bool achievementsSignIn;
 
     static ISocialNetwork socialNetwork = null;
     static ISocialGameNetwork gameNetwork = null;
