@@ -25,7 +25,7 @@ public class PlayServicesEvents : MonoBehaviour {
 		if(Social.IsGameLoggedIn)
 		Prime31.PlayGameServices.incrementEvent (EVENT_WIN_A_RACE, 1);
 	}
-	public static void increaseCollectStart()
+	public static void increaseCollectStar()
 	{
 		if(Social.IsGameLoggedIn)
 		Prime31.PlayGameServices.incrementEvent (EVENT_COLLECT_A_STAR, 1);

@@ -196,7 +196,7 @@ public class UIFinish : MonoBehaviour
         {
             stars[0].spriteName = Const.StarOn;
 
-            PlayServicesEvents.increaseCollectStart();
+            PlayServicesEvents.increaseCollectStar();
             yield return new WaitForSeconds(0.33f);
         }
         else
@@ -208,7 +208,7 @@ public class UIFinish : MonoBehaviour
         {
             stars[1].spriteName = Const.StarOn;
 
-            PlayServicesEvents.increaseCollectStart();
+            PlayServicesEvents.increaseCollectStar();
 
             yield return new WaitForSeconds(0.33f);
         }
@@ -221,7 +221,7 @@ public class UIFinish : MonoBehaviour
         {
             stars[2].spriteName = Const.StarOn;
 
-            PlayServicesEvents.increaseCollectStart();
+            PlayServicesEvents.increaseCollectStar();
 
             yield return new WaitForSeconds(0.33f);
         }
