@@ -185,11 +185,11 @@ public class Facebook : ISocialGameNetwork, ISocialNetwork
 
     bool CheckWritePermissions()
     {
-        var sp = FacebookAndroid.getSessionPermissions();
+        var sessionPermissions = FacebookAndroid.getSessionPermissions();
 
-        foreach (var p in _writePermissions)
+        foreach (var permission in _writePermissions)
         {
-            if (!sp.Contains(p)) return false;
+            if (!sessionPermissions.Contains(permission)) return false;
         }
 
         return true;
