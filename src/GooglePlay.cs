@@ -112,9 +112,9 @@ public class GooglePlay : ISocialGameNetwork {
     private void OnGameLoginFailed(string message)
     {
         Social.questSignIn = false;
-        int au = PlayerPrefs.GetInt ("GOOGLEPLAYSIGNINFAIL", 0);
-        au += 1;
-        PlayerPrefs.SetInt("GOOGLEPLAYSIGNINFAIL", au);
+        int failCount = PlayerPrefs.GetInt ("GOOGLEPLAYSIGNINFAIL", 0);
+        failCount += 1;
+        PlayerPrefs.SetInt("GOOGLEPLAYSIGNINFAIL", failCount);
         PlayerPrefs.Save();
 
         if (OnLoginFailed != null)
