@@ -25,7 +25,7 @@ public class SocialMonoBehaviour : MonoBehaviour
     {
         var friendsIds = new List<string>();
 
-        float time = Time.time;
+        float startTime = Time.time;
         int counter = 0;
 
         foreach (var network in networks)
@@ -44,7 +44,7 @@ public class SocialMonoBehaviour : MonoBehaviour
             }
         }
 
-        while (counter != networks.Length && Time.time - time < 6F)
+        while (counter != networks.Length && Time.time - startTime < 6F)
         {
             yield return new WaitForSeconds(0.5F);
         }
