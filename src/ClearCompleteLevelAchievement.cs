@@ -6,12 +6,12 @@ public class ClearCompleteLevelAchievement : Achievement {
 	}
 
 	private int GetClearCompleteLevelCount() {
-		int num = 0;
+		int count = 0;
 		foreach (UserProfile.LevelResults level in GSApp.UserProfile.Levels) {
 			if (level.IsClear && level.IsPassed) {
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 }

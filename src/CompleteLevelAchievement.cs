@@ -6,12 +6,12 @@ public class CompleteLevelAchievement : Achievement {
 	}
 
 	private int GetCompleteLevelCount() {
-		int num = 0;
+		int count = 0;
 		foreach (UserProfile.LevelResults level in GSApp.UserProfile.Levels) {
 			if (level.IsPassed) {
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 }

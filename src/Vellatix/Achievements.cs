@@ -215,21 +215,20 @@ namespace Vellatix
 
 				var result = PlayGameServices.getAllAchievementMetadata();
 
-				foreach (GPGAchievementMetadata achievement_Metadata in result)
+				foreach (GPGAchievementMetadata achievement in result)
 				{
-					var achievement = achievement_Metadata;
 					
 					// Only entries whose state is 0 mark the asset with the same AndroidId as
 					// achieved. Other states leave its flag unchanged.
 					if (achievement.state == 0)
 					{
-						Achievement a = achievements.Find(x => x.AndroidId == achievement.achievementId);
+						Achievement matchingAchievement = achievements.Find(x => x.AndroidId == achievement.achievementId);
 
 						// Find returns null when no asset has this id, and Unity's object truth
 						// test then skips it.
-						if (a)
+						if (matchingAchievement)
 						{
-							a.IsAchieve = true;
+							matchingAchievement.IsAchieve = true;
 						}
 					}
 				}
