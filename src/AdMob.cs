@@ -122,11 +122,11 @@ public class AdMob : MonoBehaviour
 		}
 	}
 
-	public static void ShowFullscreenBanner(AdMobFullscreenShowConditions c)
+	public static void ShowFullscreenBanner(AdMobFullscreenShowConditions condition)
 	{
 		if (banner!=null && ProductInfo.Instance.IsShowAd)
 		{
-			switch (c)
+			switch (condition)
 			{
 				case AdMobFullscreenShowConditions.ForceShow:
 					banner.ShowFullscreen((int)AdMobFullScreenLocation.GeneralPurpose);
